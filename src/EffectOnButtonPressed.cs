@@ -1,0 +1,11 @@
+using UnityEngine;
+using RoboRyanTron.Unite2017.Variables;
+
+/// <summary>
+/// Base for components that react to a button being pressed and released.
+/// </summary>
+public abstract class EffectOnButtonPressed : MonoBehaviour
+{
+    public abstract void OnPressed();
+    public abstract void OnReleased();
+}

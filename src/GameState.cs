@@ -1,0 +1,12 @@
+/// <summary>
+/// A single current value tracks the game flow.
+/// </summary>
+public enum GameState
+{
+    StandBy,
+    ShowingWord,
+    OnTransition,
+    OnTutorial,
+    GamePaused,
+    GameEnded
+}

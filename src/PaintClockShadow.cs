@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PaintClockShadow : MonoBehaviour {
+
+  /// <summary>
+  /// Enabling this component does nothing; it carries no behaviour.
+  /// </summary>
+  void OnEnable () {
+		
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Availability of a season.
+/// </summary>
+public enum SeasonState
+{
+    ACTIVE, COMINGSOON, EXPIRED
+}
