@@ -1,0 +1,163 @@
+// The example host: plays Unity's part for the two scenes. It builds both scenes in code,
+// loads the one named, runs the frame loop and reads the player's and the device's actions
+// from stdin (see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Vuforia;
+
+public static class Program
+{
+    public static int Main(string[] args)
+    {
+        string scene = args.Length > 0 ? args[0] : "velrazo";
+        string server = Host.Server, data = Path.Combine(Path.GetTempPath(), "example-data"), arguments = null;
+        for (int i = 1; i + 1 < args.Length; i += 2)
+        {
+            switch (args[i])
+            {
+                case "--server": server = args[i + 1]; break;
+                case "--data": data = args[i + 1]; break;
+                case "--arguments": arguments = args[i + 1]; break;
+                default: Console.Error.WriteLine("unknown option " + args[i]); return 2;
+            }
+        }
+        Start(scene, server, data, arguments);
+        string line;
+        while (!Application.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            Console.Write(Command(line));
+        }
+        if (!Application.QuitRequested)
+        {
+            Application.Quit();
+        }
+        return 0;
+    }
+
+    /// <summary>Starts the app as a fresh launch: the engine, its paths, the launch intent, the scenes.</summary>
+    public static void Start(string scene, string server, string dataDir, string arguments = null)
+    {
+        EngineLoop.Reset();
+        AndroidHost.Reset();
+        Host.Screens.Clear();
+        PermissionHost.Granted = true;
+        Host.Server = server.TrimEnd('/');
+        Directory.CreateDirectory(dataDir);
+        Application.persistentDataPath = dataDir;
+        Application.temporaryCachePath = Path.Combine(dataDir, "tmp");
+        Application.dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
+        if (arguments != null)
+        {
+            AndroidHost.LaunchExtras["arguments"] = arguments;
+        }
+        SceneManager.RegisterScene("Velrazo", VelrazoScene.Build);
+        SceneManager.RegisterScene("Factz", FactzScene.Build);
+        SceneManager.LoadScene(scene.ToLowerInvariant() == "factz" ? "Factz" : "Velrazo");
+    }
+
+    /// <summary>Runs one host command; returns what it prints.</summary>
+    public static string Command(string line)
+    {
+        string[] words = line.Trim().Split(' ', 4, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return "";
+        }
+        string arg = words.Length > 1 ? words[1] : null;
+        switch (words[0])
+        {
+            case "wait":
+                EngineLoop.Run(float.Parse(arg, CultureInfo.InvariantCulture));
+                return "";
+            case "tilt":
+                Input.acceleration = new Vector3(0f, 0f, float.Parse(arg, CultureInfo.InvariantCulture));
+                return "";
+            case "send":
+                GameObject target = GameObject.Find(arg);
+                if (target == null)
+                {
+                    return "no active object " + arg + "\n";
+                }
+                if (words.Length > 3)
+                {
+                    target.SendMessage(words[2], Parse(words[3]));
+                }
+                else
+                {
+                    target.SendMessage(words[2]);
+                }
+                EngineLoop.Step();
+                return "";
+            case "show":
+                return Show();
+            case "offline":
+                Application.internetReachability = NetworkReachability.NotReachable;
+                return "";
+            case "online":
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+                return "";
+            case "permission":
+                PermissionHost.Granted = arg == "granted";
+                return "";
+            case "vumark":
+                VuMarkBehaviour vumark = UnityEngine.Object.FindObjectOfType<VuMarkBehaviour>();
+                if (vumark == null)
+                {
+                    return "the camera is not open\n";
+                }
+                vumark.HostSeeVuMark(long.Parse(arg));
+                EngineLoop.Step();
+                return "";
+            case "load":
+                SceneManager.LoadScene(arg);
+                return "";
+            default:
+                return "unknown command " + words[0] + "\n";
+        }
+    }
+
+    static object Parse(string value)
+    {
+        if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i))
+        {
+            return i;
+        }
+        if (float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out float f))
+        {
+            return f;
+        }
+        if (bool.TryParse(value, out bool b))
+        {
+            return b;
+        }
+        return value;
+    }
+
+    /// <summary>The screen as text: active screens, each active Text with its path, fill amounts.</summary>
+    public static string Show()
+    {
+        StringBuilder screen = new StringBuilder();
+        screen.Append("screens: ").AppendLine(string.Join(", ", Host.Screens.Where(s => s != null && s.activeInHierarchy).Select(s => s.name)));
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled))
+        {
+            screen.Append(PathOf(text.transform)).Append(": ").AppendLine(text.text);
+        }
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.fillAmount < 1f))
+        {
+            screen.Append(PathOf(image.transform)).Append(" fill ").AppendLine(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+        }
+        return screen.ToString();
+    }
+
+    public static string PathOf(Transform transform)
+    {
+        return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+    }
+}
