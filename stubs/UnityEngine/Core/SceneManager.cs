@@ -1,0 +1,63 @@
+// Stands in for Unity's engine: UnityEngine.SceneManagement (scenes are build actions the host registers).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        public string name { get; internal set; }
+    }
+
+    public static class SceneManager
+    {
+        static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        static readonly List<(AsyncOperation op, string name)> pending = new List<(AsyncOperation, string)>();
+        static string active;
+
+        /// <summary>Host: the action that builds the named scene.</summary>
+        public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+
+        public static Scene GetActiveScene() { return new Scene { name = active }; }
+
+        /// <summary>Destroys every root not kept by DontDestroyOnLoad (at once), then builds the scene.</summary>
+        public static void LoadScene(string sceneName)
+        {
+            if (!scenes.TryGetValue(sceneName ?? "", out Action build))
+            {
+                Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                return;
+            }
+            foreach (GameObject root in EngineLoop.roots.ToList()) if (!root.m_DontDestroy) EngineLoop.DestroyNow(root);
+            active = sceneName;
+            build();
+        }
+
+        /// <summary>The load happens at the end of the frame (once allowSceneActivation is true).</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName)
+        {
+            var op = new AsyncOperation();
+            pending.Add((op, sceneName));
+            return op;
+        }
+
+        internal static void ProcessPending()
+        {
+            foreach (var p in pending.ToList())
+            {
+                if (!p.op.allowSceneActivation) { p.op.progress = 0.9f; continue; }
+                pending.Remove(p);
+                LoadScene(p.name);
+                p.op.isDone = true;
+            }
+        }
+
+        internal static void ClearRegistry()
+        {
+            scenes.Clear();
+            pending.Clear();
+            active = null;
+        }
+    }
+}
