@@ -7,5 +7,8 @@ public enum DataLoadError
 { 
     Unknown, 
     NoInternetConnection,
-    DataPatchFailed
+    DataPatchFailed,
+    NoInternet,
+    ClosedServer,
+    RetryChainFailed
 }

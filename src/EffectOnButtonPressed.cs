@@ -1,5 +1,4 @@
 using UnityEngine;
-using RoboRyanTron.Unite2017.Variables;
 
 /// <summary>
 /// Base for components that react to a button being pressed and released.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Rotorz.ReorderableList;
-using UnityEngine.Assertions;
 using System.Collections.Generic;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using Vuforia;
 using UnityEngine;
 
-public class KZMarkTrackableBehaviour : DefaultTrackableEventHandler{
+public class KZMarkTrackableBehaviour : KZTrackableBehaviour{
 
     [SerializeField]
     private FactViewController factView;

@@ -79,7 +79,6 @@ public class PrepareLanguage_Controller : MonoBehaviour {
     }
 
     private IEnumerator DownloadGeneralData() {
-        genericDataRequestURL = "https://facts-api.example/api/genericdata/";
         string format = "format=json";
         string game = "&game_id=2";
         string language = "&language_code=" + _languageData.Language;
