@@ -6,8 +6,10 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Vuforia;
@@ -87,12 +89,28 @@ public static class Program
                 }
                 if (words.Length > 3)
                 {
-                    target.SendMessage(words[2], Parse(words[3]));
+                    target.SendMessage(words[2], TakesString(target, words[2]) ? words[3] : Parse(words[3]));
                 }
                 else
                 {
                     target.SendMessage(words[2]);
                 }
+                EngineLoop.Step();
+                return "";
+            case "drag":
+                // A swipe, as the EventSystem delivers it to the object under the finger.
+                GameObject dragged = GameObject.Find(arg);
+                if (dragged == null)
+                {
+                    return "no active object " + arg + "\n";
+                }
+                PointerEventData swipe = new PointerEventData(null);
+                swipe.delta = new Vector2(float.Parse(words[2], CultureInfo.InvariantCulture), words.Length > 3 ? float.Parse(words[3], CultureInfo.InvariantCulture) : 0f);
+                foreach (IPointerDownHandler h in dragged.GetComponents<IPointerDownHandler>()) h.OnPointerDown(swipe);
+                foreach (IBeginDragHandler h in dragged.GetComponents<IBeginDragHandler>()) h.OnBeginDrag(swipe);
+                foreach (IDragHandler h in dragged.GetComponents<IDragHandler>()) h.OnDrag(swipe);
+                foreach (IEndDragHandler h in dragged.GetComponents<IEndDragHandler>()) h.OnEndDrag(swipe);
+                foreach (IPointerUpHandler h in dragged.GetComponents<IPointerUpHandler>()) h.OnPointerUp(swipe);
                 EngineLoop.Step();
                 return "";
             case "show":
@@ -123,6 +141,12 @@ public static class Program
         }
     }
 
+    static bool TakesString(GameObject target, string method)
+    {
+        return target.GetComponents<MonoBehaviour>().Select(b => b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            .Any(m => m != null && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(string));
+    }
+
     static object Parse(string value)
     {
         if (int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int i))
@@ -145,15 +169,25 @@ public static class Program
     {
         StringBuilder screen = new StringBuilder();
         screen.Append("screens: ").AppendLine(string.Join(", ", Host.Screens.Where(s => s != null && s.activeInHierarchy).Select(s => s.name)));
-        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.isActiveAndEnabled))
+        foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(Visible))
         {
             screen.Append(PathOf(text.transform)).Append(": ").AppendLine(text.text);
         }
-        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => i.isActiveAndEnabled && i.fillAmount < 1f))
+        foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => Visible(i) && i.fillAmount < 1f))
         {
             screen.Append(PathOf(image.transform)).Append(" fill ").AppendLine(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
         }
+        foreach (RawImage picture in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => Visible(r) && r.texture != null))
+        {
+            screen.Append(PathOf(picture.transform)).Append(" picture ").Append(picture.texture.width).Append('x').AppendLine(picture.texture.height.ToString());
+        }
         return screen.ToString();
+    }
+
+    /// <summary>Active, and not under a CanvasGroup faded out to nothing.</summary>
+    static bool Visible(Behaviour ui)
+    {
+        return ui.isActiveAndEnabled && ui.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f);
     }
 
     public static string PathOf(Transform transform)

@@ -31,6 +31,7 @@ public class SeasonsPopup_Controller : MonoBehaviour
         for (int i = 0; i < seasonPack.Data.Count; i++)
         {
             ChangeSeasonButton button = Instantiate(buttonPrefab, buttonParent);
+            button.name = "Season" + seasonPack.Data[i].Season_ID;
             button.SetUp(seasonPack.Data[i].Season_ID, popupAnimator);
             button.gameObject.SetActive(true);
             buttons.Add(button);
