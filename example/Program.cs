@@ -47,6 +47,7 @@ public static class Program
     public static void Start(string scene, string server, string dataDir, string arguments = null)
     {
         EngineLoop.Reset();
+        ResetStatics();
         AndroidHost.Reset();
         Host.Screens.Clear();
         PermissionHost.Granted = true;
@@ -62,6 +63,19 @@ public static class Program
         SceneManager.RegisterScene("Velrazo", VelrazoScene.Build);
         SceneManager.RegisterScene("Factz", FactzScene.Build);
         SceneManager.LoadScene(scene.ToLowerInvariant() == "factz" ? "Factz" : "Velrazo");
+    }
+
+    /// <summary>A launch is a new process: the games' static fields start as new.</summary>
+    static void ResetStatics()
+    {
+        foreach (Type type in typeof(GameplayManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
+            {
+                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+            }
+            type.TypeInitializer?.Invoke(null, null);
+        }
     }
 
     /// <summary>Runs one host command; returns what it prints.</summary>
@@ -171,7 +185,10 @@ public static class Program
         screen.Append("screens: ").AppendLine(string.Join(", ", Host.Screens.Where(s => s != null && s.activeInHierarchy).Select(s => s.name)));
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(Visible))
         {
-            screen.Append(PathOf(text.transform)).Append(": ").AppendLine(text.text);
+            // A text on a coloured panel (a card, a result row) shows the panel's colour.
+            Image panel = text.transform.parent == null ? null : text.transform.parent.GetComponent<Image>();
+            screen.Append(PathOf(text.transform)).Append(": ").Append(text.text);
+            screen.AppendLine(panel == null ? "" : " (#" + ColorUtility.ToHtmlStringRGBA(panel.color) + ")");
         }
         foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(i => Visible(i) && i.fillAmount < 1f))
         {
