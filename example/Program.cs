@@ -65,16 +65,20 @@ public static class Program
         SceneManager.LoadScene(scene.ToLowerInvariant() == "factz" ? "Factz" : "Velrazo");
     }
 
-    /// <summary>A launch is a new process: the games' static fields start as new.</summary>
+    static Dictionary<FieldInfo, object> firstStatics;
+
+    /// <summary>A launch is a new process: the games' static fields get back the values of the first launch.</summary>
     static void ResetStatics()
     {
-        foreach (Type type in typeof(GameplayManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+        if (firstStatics == null)
         {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).Where(f => !f.IsLiteral && !f.IsInitOnly))
-            {
-                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-            }
-            type.TypeInitializer?.Invoke(null, null);
+            firstStatics = typeof(GameplayManager).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+        }
+        foreach (KeyValuePair<FieldInfo, object> field in firstStatics)
+        {
+            field.Key.SetValue(null, field.Value);
         }
     }
 
@@ -182,7 +186,7 @@ public static class Program
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
-        screen.Append("screens: ").AppendLine(string.Join(", ", Host.Screens.Where(s => s != null && s.activeInHierarchy).Select(s => s.name)));
+        screen.Append("screens: ").AppendLine(string.Join(", ", Host.Screens.Where(s => s != null && s.activeInHierarchy && s.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0f)).Select(s => s.name)));
         foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(Visible))
         {
             // A text on a coloured panel (a card, a result row) shows the panel's colour.

@@ -109,6 +109,8 @@ namespace UnityEngine
                 if (y is IEnumerator nested && !(y is CustomYieldInstruction)) { co.m_Stack.Push(nested); continue; }
                 if (y is WaitForSeconds w) co.m_ResumeTime = Time.time + w.m_Seconds;
                 co.m_Wait = y;
+                // A custom yield runs as a nested routine: one that need not wait goes on at once.
+                if (y is CustomYieldInstruction && Ready(co)) continue;
                 return;
             }
             Finish(co);
