@@ -60,11 +60,6 @@ namespace UnityEngine
             EngineLoop.QueueDestroy(obj, t);
         }
 
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
-        {
-            if (Alive(obj)) EngineLoop.DestroyNow(obj);
-        }
-
         /// <summary>Keeps the object's GameObject across scene loads (a child is first moved to the root, where Unity expects it).</summary>
         public static void DontDestroyOnLoad(Object target)
         {

@@ -5,21 +5,13 @@ using System.Linq;
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly List<(AsyncOperation op, string name)> pending = new List<(AsyncOperation, string)>();
-        static string active;
 
         /// <summary>Host: the action that builds the named scene.</summary>
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
-
-        public static Scene GetActiveScene() { return new Scene { name = active }; }
 
         /// <summary>Destroys every root not kept by DontDestroyOnLoad (at once), then builds the scene.</summary>
         public static void LoadScene(string sceneName)
@@ -30,7 +22,6 @@ namespace UnityEngine.SceneManagement
                 return;
             }
             foreach (GameObject root in EngineLoop.roots.ToList()) if (!root.m_DontDestroy) EngineLoop.DestroyNow(root);
-            active = sceneName;
             build();
         }
 
@@ -57,7 +48,6 @@ namespace UnityEngine.SceneManagement
         {
             scenes.Clear();
             pending.Clear();
-            active = null;
         }
     }
 }

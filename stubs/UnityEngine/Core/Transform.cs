@@ -58,8 +58,6 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), item);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         /// <summary>Finds a descendant by a path of child names ("A/B"), active or not.</summary>
         public Transform Find(string path)
@@ -75,7 +73,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-        public Vector3 localEulerAngles { get { return m_LocalEuler; } set { m_LocalEuler = value; } }
 
         /// <summary>World position: parents' positions plus local offsets (parents' rotation and scale are not applied).</summary>
         public Vector3 position

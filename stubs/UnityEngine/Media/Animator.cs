@@ -14,7 +14,6 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
 
-        public bool IsName(string name) { return name == m_Name || name == "Base Layer." + m_Name; }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject

@@ -40,25 +40,19 @@ namespace UnityEngine.UI
 
         [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
         public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value); } }
 
-        /// <summary>Clamped to minValue..maxValue (rounded if wholeNumbers); onValueChanged fires on change.</summary>
+        /// <summary>Clamped to minValue..maxValue; onValueChanged fires on change.</summary>
         public virtual float value { get { return m_Value; } set { Set(value); } }
 
         private void Set(float v)
         {
             v = Mathf.Clamp(v, m_MinValue, m_MaxValue);
-            if (m_WholeNumbers)
-            {
-                v = Mathf.Round(v);
-            }
             if (v == m_Value)
             {
                 return;
