@@ -142,6 +142,12 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("screens: CardMenu", Screens());
         Do("load Velrazo", "wait 1.5");
         Assert.Equal("screens: CardMenu", Screens());
+        // A new session: the splash fades in, stays and fades out, then gives way by itself.
+        Game.Launch("velrazo", server, data);
+        Do("wait 2");
+        Assert.Equal("screens: Loading, Splash, CardMenu", Screens());
+        Do("wait 1");
+        Assert.Equal("screens: CardMenu", Screens());
     }
 
     [Fact]
