@@ -41,42 +41,41 @@ public static class Host
 
     public static void Set(object target, string field, object value)
     {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        MemberInfo member = Member(target, field, true);
+        if (member is FieldInfo f)
         {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            FieldInfo f = t.GetField(field, all);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-            PropertyInfo p = t.GetProperty(field, all);
-            if (p != null && p.CanWrite)
-            {
-                p.SetValue(target, value);
-                return;
-            }
+            f.SetValue(target, value);
         }
-        throw new MissingFieldException(target.GetType().Name, field);
+        else
+        {
+            ((PropertyInfo)member).SetValue(target, value);
+        }
     }
 
     public static T Get<T>(object target, string field)
     {
+        MemberInfo member = Member(target, field, false);
+        return (T)(member is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)member).GetValue(target));
+    }
+
+    /// <summary>The field, or else the (writable) property, of that name, whatever its access, searched up the type chain.</summary>
+    static MemberInfo Member(object target, string name, bool write)
+    {
+        const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         for (Type t = target.GetType(); t != null; t = t.BaseType)
         {
-            const BindingFlags all = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            FieldInfo f = t.GetField(field, all);
+            FieldInfo f = t.GetField(name, all);
             if (f != null)
             {
-                return (T)f.GetValue(target);
+                return f;
             }
-            PropertyInfo p = t.GetProperty(field, all);
-            if (p != null)
+            PropertyInfo p = t.GetProperty(name, all);
+            if (p != null && (p.CanWrite || !write))
             {
-                return (T)p.GetValue(target);
+                return p;
             }
         }
-        throw new MissingFieldException(target.GetType().Name, field);
+        throw new MissingFieldException(target.GetType().Name, name);
     }
 
     public static T Asset<T>(string jsonFile = null) where T : ScriptableObject
