@@ -8,7 +8,6 @@ public enum DataLoadError
     Unknown, 
     NoInternetConnection,
     DataPatchFailed,
-    NoInternet,
     ClosedServer,
     RetryChainFailed
 }

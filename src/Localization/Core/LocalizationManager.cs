@@ -135,7 +135,7 @@ namespace Localization.Core{
                 DataConnectionFailed();
                 // A failure inside the patch retry chain is reported as RetryChainFailed rather
                 // than as the original cause.
-                DownloadErrorHandler.dataLoadError = fromRetry ? DataLoadError.RetryChainFailed : DataLoadError.NoInternet;
+                DownloadErrorHandler.dataLoadError = fromRetry ? DataLoadError.RetryChainFailed : DataLoadError.NoInternetConnection;
                 yield break;
             }
 
