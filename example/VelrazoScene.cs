@@ -216,7 +216,7 @@ public static class VelrazoScene
             ("tutAnimator", tutAnimator), ("modalWindow", tutModalGroup), ("tutorialMainWindow", tutorial));
         PhoneForehead forehead = Host.Add<PhoneForehead>(tutorial, ("OnHadOnForehead", new UnityEvent()), ("tutorialAnimatedEvents", tutEvents));
         InGameTutAudio tutAudio = Host.Add<InGameTutAudio>(tutorial, ("swoosh", swoosh), ("popSFX", pop));
-        Host.Add<TutorialFeeder>(tutorial, ("testCategoryData", categories[1]), ("velrazoCard", tutCard.GetComponent<VelrazoCard>()),
+        Host.Add<TutorialFeeder>(tutorial, ("velrazoCard", tutCard.GetComponent<VelrazoCard>()),
             ("velrazoBackground", tutBackground), ("velrazoTutorial", velrazoTutorial));
         tutAnimator.AddTransition("TiltDown", "TiltDownward", "TiltUp");
         tutAnimator.AddTransition("TiltUp", "TiltUpward", "LastSlide");

@@ -9,9 +9,8 @@ public class TutorialFeeder : MonoBehaviour
 
     void OnEnable()
     {
-        Debug.LogWarning("TODO: SPAWN THE CORRECT VELRAZO CARD");
-        // Every enable decorates with the serialized test category.
-        Decorate(testCategoryData);
+        // Every enable decorates with the chosen card's category.
+        Decorate(GameplayManager.Instance.selectedGameCard.kCard.m_categoryData);
     }
 
     public void Decorate(VelrazoCategoryData categoryData)

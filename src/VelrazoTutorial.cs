@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Localization.Core;
+using Localization.Data;
 
 /// <summary>
 /// Fills the tutorial texts from a category.
@@ -19,16 +20,13 @@ public class VelrazoTutorial : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Returns the key itself whenever no localised string is found. Here that always happens, so
-	/// the key is displayed.
+	/// Returns the key itself whenever no localised string is found.
 	/// </summary>
 	private string ReturnLocalizedText(string key)
 	{
         LocalizationManager locManager = ExpiringSingleton<LocalizationManager>.Instance;
 
-		string locString = string.Empty;
-
-		Debug.LogWarning ("TODO: LOCALIZE TEXT HERE");
+		string locString = locManager.GetLocalizedValue (DlDataType.TEXT, key);
 
 		if (string.IsNullOrEmpty (locString))
 			locString = key;
