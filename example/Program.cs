@@ -182,7 +182,7 @@ public static class Program
         return value;
     }
 
-    /// <summary>The screen as text: active screens, each active Text with its path, fill amounts.</summary>
+    /// <summary>The screen as text: active screens, each active Text with its path, fill amounts, pictures, playing sounds.</summary>
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
@@ -201,6 +201,10 @@ public static class Program
         foreach (RawImage picture in UnityEngine.Object.FindObjectsOfType<RawImage>().Where(r => Visible(r) && r.texture != null))
         {
             screen.Append(PathOf(picture.transform)).Append(" picture ").Append(picture.texture.width).Append('x').AppendLine(picture.texture.height.ToString());
+        }
+        foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying))
+        {
+            screen.Append(PathOf(source.transform)).Append(" plays ").Append(source.clip.name).Append(" volume ").AppendLine(source.volume.ToString("0.00", CultureInfo.InvariantCulture));
         }
         return screen.ToString();
     }

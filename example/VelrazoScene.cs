@@ -146,6 +146,7 @@ public static class VelrazoScene
         Image logo = Img("SplashLogo", splash.transform, Clear);
         SplashManager splashManager = Host.Add<SplashManager>(splashGo, ("fadingDuration", 0.5f), ("pauseDuration", 1f),
             ("splashCG", splashGroup), ("logoTargetSize", 1.2f), ("logoImg", logo), ("flagAnim", flagGroup));
+        Btn("SkipSplashButton", splash.transform, splashManager.SkipSplash);
         On(loadingHandler.onLoadSuccess, () => uiLogger.Log("Loading finished"), splashManager.SplashHandling);
         On(splashManager.OnSplashStart, () => splash.SetActive(true));
         On(splashManager.OnInitFinished, () => splash.SetActive(false), () => loading.SetActive(false), bgPhoto.FadeIn);
