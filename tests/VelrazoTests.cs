@@ -37,9 +37,8 @@ public class VelrazoTests : IClassFixture<ServerFixture>
 
     static T Find<T>(string name) where T : Component => GameObject.Find(name).GetComponent<T>();
 
-    static AudioSource Music => Find<AudioSource>("BGM");
-
-    static string[] Playing() => UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.clip != null).Select(a => a.clip.name).ToArray();
+    /// <summary>The clips that `show` lists as playing.</summary>
+    static string[] Playing() => Do("show").Split('\n').Where(l => l.Contains(" plays ")).Select(l => l.Split(" plays ")[1].Split(" volume ")[0]).ToArray();
 
     static string Hex(Color color) => ColorUtility.ToHtmlStringRGBA(color);
 
@@ -135,10 +134,10 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.InRange(int.Parse(Text("Loading/LoadingFlag/Percent")), 1, 99);
         Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
         Assert.Equal("es-mx", (string)Prefs(data)["LANG"]);
-        Assert.Equal(("MenuMusic", true, 0.6f), (Music.clip.name, Music.isPlaying, Music.volume));
+        Assert.Contains("Velrazo/SoundManager/BGM plays MenuMusic volume 0.60\n", Do("show"));
         Do("wait 1");
         Assert.Equal("screens: Loading, Splash, CardMenu", Screens());
-        Do("send SplashManager SkipSplash");
+        Do("send SkipSplashButton OnPointerClick");
         Assert.Equal("screens: CardMenu", Screens());
         Do("load Velrazo", "wait 1.5");
         Assert.Equal("screens: CardMenu", Screens());
@@ -188,7 +187,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.StartsWith("screens: Loading, DownloadError, CardMenu\n", shown);
         Assert.Contains("DownloadError/ErrorTitle: No connection\n", shown);
         Assert.Contains("DownloadError/RetryButton/RetryLabel: Retry", shown);
-        Assert.Equal(DataLoadError.NoInternet, DownloadErrorHandler.dataLoadError);
+        Assert.Equal(DataLoadError.NoInternetConnection, DownloadErrorHandler.dataLoadError);
         Do("online", "send RetryButton OnPointerClick", "wait 4");
         Assert.Equal("screens: CardMenu", Screens());
         Assert.Equal("Choose a card", Text("CardMenu/MenuTitle"));
@@ -213,9 +212,12 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         string[] covers = Do("show").Split('\n').Where(l => l.Contains("/CoverCards/")).ToArray();
         Assert.Single(covers);
         Assert.StartsWith(Text("GameCover/CoverTitle") + " (#", covers[0].Substring(covers[0].IndexOf(": ") + 2));
-        Do("send CoverBackButton OnPointerClick", "send Card0 OnPointerClick", "send PlayButton OnPointerClick");
-        Assert.Equal(category.CategoryKey, Text("Tutorial/TutTitle"));
-        Assert.Equal(Hex(category.BGColor), Hex(Find<Image>("TutBG").color));
+        // The tutorial takes the chosen card's category: Sports, its localized texts and colours.
+        Do("send CoverBackButton OnPointerClick");
+        VelrazoCategoryData sports = Find<GameCard>("Card3").kCard.m_categoryData;
+        Do("send Card3 OnPointerClick", "send PlayButton OnPointerClick");
+        Assert.Equal(new[] { "Deportes", "Adivina el deporte", "Actúalo" }, new[] { Text("Tutorial/TutTitle"), Text("Tutorial/TutCategory"), Text("Tutorial/TutHint") });
+        Assert.Equal(Hex(sports.BGColor), Hex(Find<Image>("TutBG").color));
     }
 
     [Fact]
@@ -275,7 +277,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal(new[] { words[0] + good, words[1] + bad, words[2] + good, words[3] + bad },
             Lines("GamePlay/Results/ResultsViewport/ResultsHolder/ResultBlock(Clone)/ResultWord"));
         Assert.StartsWith("▼", Text("GamePlay/Results/ResultsDownArrow/Glyph"));
-        Assert.Equal("ResultsMusic", Music.clip.name);
+        Assert.Contains("Velrazo/SoundManager/BGM plays ResultsMusic volume ", Do("show"));
     }
 
     [Fact]
@@ -336,7 +338,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
     public void V11_Sound_MusicFromTheStartEffectsFromThePool()
     {
         Menu(server);
-        Assert.Equal(("MenuMusic", true, 0.6f), (Music.clip.name, Music.isPlaying, Music.volume));
+        Assert.Contains("Velrazo/SoundManager/BGM plays MenuMusic volume 0.60\n", Do("show"));
         Do("send Card0 OnPointerClick");
         Assert.Contains("CardSelect", Playing());
         Do("send CoverBackButton OnPointerClick", "send HowToPlayButton OnPointerClick");
@@ -345,7 +347,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Contains(Playing(), c => c.StartsWith("Swoosh"));
         Until(() => Playing().Any(c => c.StartsWith("Pop")), 1f);
         Do("tilt 1", "wait 1", "tilt 0", "wait 1", "tilt -1", "wait 1", "tilt 0", "wait 4");
-        Assert.Equal(0f, Music.volume);
+        Assert.Contains("Velrazo/SoundManager/BGM plays MenuMusic volume 0.00\n", Do("show"));
     }
 
     [Fact]
@@ -399,7 +401,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("Escoge una carta", Text("CardMenu/MenuTitle"));
         string file = Path.Combine(data, "Cache_es-mx", "locCache.json"), image = data + "/Cache_es-mx/Images/Img_Logo.png", saved = File.ReadAllText(file);
         JsonArray entries = JsonNode.Parse(saved)["entries"].AsArray();
-        Assert.Equal(68, entries.Count(e => (int)e["id"] == 0));
+        Assert.Equal(89, entries.Count(e => (int)e["id"] == 0));
         Assert.Contains(entries, e => (string)e["key"] == "Menu_Title" && (string)e["value"] == "Escoge una carta" && (string)e["last_mod"] == "1800000000");
         Assert.Contains(entries, e => (string)e["key"] == "Img_Logo" && (string)e["value"] == image && (string)e["data_type"] == "IMAGE");
         Assert.Equal(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G' }, File.ReadAllBytes(image).Take(4));
@@ -448,6 +450,12 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal(DataLoadError.DataPatchFailed, DownloadErrorHandler.dataLoadError);
         Do("send PlayNowButton OnPointerClick", "wait 4");
         Assert.Equal("screens: CardMenu", Screens());
+        Assert.Equal("Elige una carta", Text("CardMenu/MenuTitle"));
+        // NoInternetConnection from the texts' download: English chosen, nothing English cached, offline; play now goes back to the bundled Spanish.
+        Game.Launch("velrazo", server, English(server), null, false);
+        Until(() => Screens().Contains("DownloadError"));
+        Assert.Equal(DataLoadError.NoInternetConnection, DownloadErrorHandler.dataLoadError);
+        Do("send PlayNowButton OnPointerClick", "wait 6");
         Assert.Equal("Elige una carta", Text("CardMenu/MenuTitle"));
         // Unknown: a card download answers an HTTP error (onLoadFail); play now goes back to the bundled language.
         using ContentServer noCards = Serve("en/cards.json", null);
@@ -538,14 +546,14 @@ public class VelrazoTests : IClassFixture<ServerFixture>
     {
         string data = Menu(server);
         Do("send SettingsButton OnPointerClick", "wait 0.1", "send MusicVolume OnBGMChange 0.4", "send SfxVolume OnSFXChange 0.7");
-        Assert.Equal(0.24f, Music.volume, 3);
+        Assert.Contains("BGM plays MenuMusic volume 0.24\n", Do("show"));
         Application.Quit();
         Menu(server, data);
-        Assert.Equal(0.24f, Music.volume, 3);
+        Assert.Contains("BGM plays MenuMusic volume 0.24\n", Do("show"));
         Do("send SettingsButton OnPointerClick", "wait 0.1");
         Assert.Equal(0.4f, Find<Slider>("MusicVolume").value, 3);
         Assert.Equal(0.7f, Find<Slider>("SfxVolume").value, 3);
         Do("send SettingsClose OnPointerClick", "send Card0 OnPointerClick");
-        Assert.Equal(0.7f, UnityEngine.Object.FindObjectsOfType<AudioSource>().Single(a => a.isPlaying && a.clip.name == "CardSelect").volume, 3);
+        Assert.Contains(" plays CardSelect volume 0.70\n", Do("show"));
     }
 }
