@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Shows a scanned fact of the selected season and marks it found in that season's save.
 /// </summary>
-public class FactViewController : MonoBehaviour
-{
+public class FactViewController : MonoBehaviour {
+
     [SerializeField]
     private KZSeasonPack seasonPack;
 
@@ -16,19 +16,14 @@ public class FactViewController : MonoBehaviour
     /// <summary>
     /// An ID that is not in the selected season shows nothing and saves nothing.
     /// </summary>
-    public void OpenFact(int id)
-    {
+    public void OpenFact(int id) {
         KZSeasonData season = seasonPack.GetCurrentSeason();
-        if (season == null)
-        {
+        if (season == null) {
             return;
         }
-        for (int i = 0; i < season.Entries.Length; i++)
-        {
-            if (season.Entries[i].ID == id)
-            {
-                if (shownFact == null)
-                {
+        for (int i = 0; i < season.Entries.Length; i++) {
+            if (season.Entries[i].ID == id) {
+                if (shownFact == null) {
                     shownFact = ScriptableObject.CreateInstance<KZFactSpriptableObject>();
                 }
                 shownFact.Feed(season.Entries[i]);

@@ -4,21 +4,16 @@ using UnityEngine;
 /// Holds the fact to show.
 /// </summary>
 [CreateAssetMenu(fileName = "Fact", menuName = "KZData/Fact")]
-public class KZFactSpriptableObject : ScriptableObject
-{
+public class KZFactSpriptableObject : ScriptableObject {
+
     [SerializeField]
     private KZFactData data = new KZFactData();
 
-    public KZFactData Data
-    {
-        get
-        {
-            return data;
-        }
+    public KZFactData Data {
+        get { return data; }
     }
 
-    public void Feed(KZFactData newData)
-    {
+    public void Feed(KZFactData newData) {
         data = newData;
     }
 }

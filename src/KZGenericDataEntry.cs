@@ -4,8 +4,8 @@ using System;
 /// One key/value text of the generic data set.
 /// </summary>
 [Serializable]
-public class KZGenericDataEntry
-{
+public class KZGenericDataEntry {
+
     public string Key;
     public string Value;
 }

@@ -4,7 +4,7 @@ using System;
 /// The game's generic texts as the server sends them.
 /// </summary>
 [Serializable]
-public class KZGenericDataSet
-{
+public class KZGenericDataSet {
+
     public KZGenericDataEntry[] Entries = new KZGenericDataEntry[0];
 }

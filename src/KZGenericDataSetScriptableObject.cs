@@ -5,34 +5,27 @@ using UnityEngine;
 /// Holds a generic data set and a key lookup over it; call PopulateDictionary after each Feed.
 /// </summary>
 [CreateAssetMenu(fileName = "GenericData", menuName = "KZData/GenericData")]
-public class KZGenericDataSetScriptableObject : ScriptableObject
-{
+public class KZGenericDataSetScriptableObject : ScriptableObject {
+
     [SerializeField]
     private KZGenericDataSet dataSet = new KZGenericDataSet();
 
     private Dictionary<string, string> dictionary;
 
-    public KZGenericDataSet DataSet
-    {
-        get
-        {
-            return dataSet;
-        }
+    public KZGenericDataSet DataSet {
+        get { return dataSet; }
     }
 
-    public void Feed(KZGenericDataSet newDataSet)
-    {
+    public void Feed(KZGenericDataSet newDataSet) {
         dataSet = newDataSet;
     }
 
     /// <summary>
     /// A repeated key keeps its last value.
     /// </summary>
-    public void PopulateDictionary()
-    {
+    public void PopulateDictionary() {
         dictionary = new Dictionary<string, string>();
-        for (int i = 0; i < dataSet.Entries.Length; i++)
-        {
+        for (int i = 0; i < dataSet.Entries.Length; i++) {
             dictionary[dataSet.Entries[i].Key] = dataSet.Entries[i].Value;
         }
     }
@@ -40,15 +33,12 @@ public class KZGenericDataSetScriptableObject : ScriptableObject
     /// <summary>
     /// Returns an empty string for a missing key; the lookup is built on first use if needed.
     /// </summary>
-    public string GetAKey(string key)
-    {
-        if (dictionary == null)
-        {
+    public string GetAKey(string key) {
+        if (dictionary == null) {
             PopulateDictionary();
         }
         string value;
-        if (key != null && dictionary.TryGetValue(key, out value))
-        {
+        if (key != null && dictionary.TryGetValue(key, out value)) {
             return value;
         }
         Debug.LogWarning("Generic data has no key " + key);
@@ -58,8 +48,7 @@ public class KZGenericDataSetScriptableObject : ScriptableObject
     /// <summary>
     /// "en" gives GenericData_en.json.
     /// </summary>
-    public string GetFilename(string language)
-    {
+    public string GetFilename(string language) {
         return "GenericData_" + language + ".json";
     }
 }

@@ -4,8 +4,8 @@ using System;
 /// One season and its facts as the server sends them.
 /// </summary>
 [Serializable]
-public class KZSeasonData
-{
+public class KZSeasonData {
+
     public int Season_ID;
     public string SeasonName;
     public SeasonState State;

@@ -6,8 +6,8 @@ using UnityEngine;
 /// season.
 /// </summary>
 [CreateAssetMenu(fileName = "SeasonPack", menuName = "KZData/SeasonPack")]
-public class KZSeasonPack : ScriptableObject
-{
+public class KZSeasonPack : ScriptableObject {
+
     private const string SEASON_COUNT_KEY = "SEASON_COUNT";
 
     [SerializeField]
@@ -23,38 +23,27 @@ public class KZSeasonPack : ScriptableObject
 
     private int selectedSeason;
 
-    public List<KZSeasonData> Data
-    {
-        get
-        {
-            return data;
-        }
+    public List<KZSeasonData> Data {
+        get { return data; }
     }
 
-    public int SelectedSeason
-    {
-        get
-        {
-            return selectedSeason;
-        }
+    public int SelectedSeason {
+        get { return selectedSeason; }
     }
 
-    public void FeedData(List<KZSeasonData> newData)
-    {
+    public void FeedData(List<KZSeasonData> newData) {
         data = new List<KZSeasonData>(newData);
     }
 
     /// <summary>
     /// Removes every season and save; the selected season is kept.
     /// </summary>
-    public void Reset()
-    {
+    public void Reset() {
         data.Clear();
         saves.Clear();
     }
 
-    public void AddSeasonData(KZSeasonData season)
-    {
+    public void AddSeasonData(KZSeasonData season) {
         data.Add(season);
     }
 
@@ -62,67 +51,67 @@ public class KZSeasonPack : ScriptableObject
     /// Loads or creates one save per season for the current language. When the selected season is
     /// not in the pack, the first active season (else the first one) is selected.
     /// </summary>
-    public void SetFactProgress()
-    {
+    public void SetFactProgress() {
         saves.Clear();
-        for (int i = 0; i < data.Count; i++)
-        {
+        for (int i = 0; i < data.Count; i++) {
             saves[data[i].Season_ID] = new SeasonSaveInfo(data[i], language.Language);
         }
-        if (GetCurrentSeason() == null && data.Count > 0)
-        {
-            KZSeasonData active = data.Find(s => s.State == SeasonState.ACTIVE);
-            selectedSeason = (active != null ? active : data[0]).Season_ID;
+        if (GetCurrentSeason() == null && data.Count > 0) {
+            KZSeasonData active = data[0];
+            for (int i = 0; i < data.Count; i++) {
+                if (data[i].State == SeasonState.ACTIVE) {
+                    active = data[i];
+                    break;
+                }
+            }
+            selectedSeason = active.Season_ID;
         }
     }
 
     /// <summary>
     /// Returns null when the season is not in the pack.
     /// </summary>
-    public KZSeasonData GetSeasonData(int seasonId)
-    {
-        return data.Find(s => s.Season_ID == seasonId);
+    public KZSeasonData GetSeasonData(int seasonId) {
+        for (int i = 0; i < data.Count; i++) {
+            if (data[i].Season_ID == seasonId) {
+                return data[i];
+            }
+        }
+        return null;
     }
 
     /// <summary>
     /// Returns null when the season has no save (SetFactProgress not run since it was added).
     /// </summary>
-    public SeasonSaveInfo GetSeasonSave(int seasonId)
-    {
+    public SeasonSaveInfo GetSeasonSave(int seasonId) {
         SeasonSaveInfo save;
         return saves.TryGetValue(seasonId, out save) ? save : null;
     }
 
-    public SeasonState GetSeasonState(int seasonId)
-    {
+    public SeasonState GetSeasonState(int seasonId) {
         return GetSeasonData(seasonId).State;
     }
 
-    public void ChangeSeason(int seasonId)
-    {
+    public void ChangeSeason(int seasonId) {
         selectedSeason = seasonId;
     }
 
-    public KZSeasonData GetCurrentSeason()
-    {
+    public KZSeasonData GetCurrentSeason() {
         return GetSeasonData(selectedSeason);
     }
 
-    public SeasonSaveInfo GetCurrentSeasonSave()
-    {
+    public SeasonSaveInfo GetCurrentSeasonSave() {
         return GetSeasonSave(selectedSeason);
     }
 
     /// <summary>
     /// True when the pack holds more seasons than the count last saved (none saved counts as 0).
     /// </summary>
-    public bool ShouldShowNewSeasonAvailable()
-    {
+    public bool ShouldShowNewSeasonAvailable() {
         return data.Count > PlayerPrefs.GetInt(SEASON_COUNT_KEY, 0);
     }
 
-    public void SaveNewSeasonCount()
-    {
+    public void SaveNewSeasonCount() {
         PlayerPrefs.SetInt(SEASON_COUNT_KEY, data.Count);
         PlayerPrefs.Save();
     }

@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Fills the seasons popup with one button per season of the pack each time it is pushed.
 /// </summary>
-public class SeasonsPopup_Controller : MonoBehaviour
-{
+public class SeasonsPopup_Controller : MonoBehaviour {
+
     [SerializeField]
     private KZSeasonPack seasonPack;
 
@@ -20,16 +20,13 @@ public class SeasonsPopup_Controller : MonoBehaviour
 
     private List<ChangeSeasonButton> buttons = new List<ChangeSeasonButton>();
 
-    public void OnPushed()
-    {
-        for (int i = 0; i < buttons.Count; i++)
-        {
+    public void OnPushed() {
+        for (int i = 0; i < buttons.Count; i++) {
             Destroy(buttons[i].gameObject);
         }
         buttons.Clear();
 
-        for (int i = 0; i < seasonPack.Data.Count; i++)
-        {
+        for (int i = 0; i < seasonPack.Data.Count; i++) {
             ChangeSeasonButton button = Instantiate(buttonPrefab, buttonParent);
             button.name = "Season" + seasonPack.Data[i].Season_ID;
             button.SetUp(seasonPack.Data[i].Season_ID, popupAnimator);
