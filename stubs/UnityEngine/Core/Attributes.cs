@@ -13,7 +13,7 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
+    public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
     public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
@@ -35,12 +35,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        internal readonly Type m_Type0, m_Type1, m_Type2;
+        internal readonly Type m_Type0;
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2)
-        {
-            m_Type2 = requiredComponent3;
-        }
     }
 }

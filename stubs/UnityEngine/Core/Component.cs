@@ -17,18 +17,9 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject?.m_Transform; } }
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
-        public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
         public T[] GetComponentsInParent<T>(bool includeInactive = false) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
-        public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
 
         /// <summary>Per-frame hook for engine components (after Updates and coroutines).</summary>
         internal virtual void EngineTick(float dt) { }
@@ -74,21 +65,10 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
                 return null;
             }
-            return Coroutines.Start(this, routine, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            MethodInfo m = Messages.FindMessage(GetType(), methodName, value != null);
-            if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-            var routine = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
-            if (routine == null || !m_GameObject.activeInHierarchy) return null;
-            return Coroutines.Start(this, routine, methodName);
+            return Coroutines.Start(this, routine);
         }
 
         public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, c => c == routine); }
-        public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, c => c.m_Root == routine); }
-        public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c.m_MethodName == methodName); }
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
     }
 

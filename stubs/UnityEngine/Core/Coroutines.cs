@@ -49,8 +49,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Root;
-        internal string m_MethodName;
         internal readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal object m_Wait;          // what the coroutine waits for
         internal float m_ResumeTime;     // for WaitForSeconds
@@ -63,9 +61,9 @@ namespace UnityEngine
     {
         internal static readonly List<Coroutine> all = new List<Coroutine>();
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
-            var co = new Coroutine { m_Owner = owner, m_Root = routine, m_MethodName = methodName };
+            var co = new Coroutine { m_Owner = owner };
             co.m_Stack.Push(routine);
             all.Add(co);
             Advance(co);

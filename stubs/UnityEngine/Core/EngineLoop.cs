@@ -76,9 +76,6 @@ namespace UnityEngine
             SceneManagement.SceneManager.ClearRegistry();
         }
 
-        /// <summary>Sends OnApplicationPause(paused) to the scripts of active objects, as the device would.</summary>
-        public static void SendApplicationPause(bool paused) { Broadcast("OnApplicationPause", paused); }
-
         internal static void Broadcast(string message, object arg)
         {
             foreach (MonoBehaviour mb in Behaviours())
@@ -118,7 +115,7 @@ namespace UnityEngine
                     if (mb.m_Started || !mb.m_Live || !Object.Alive(mb)) continue;
                     mb.m_Started = true;
                     if (Messages.Send(mb, "Start") is IEnumerator routine && Object.Alive(mb) && mb.gameObject.activeInHierarchy)
-                        Coroutines.Start(mb, routine, "Start");
+                        Coroutines.Start(mb, routine);
                 }
             }
         }

@@ -12,8 +12,6 @@ namespace UnityEngine
         internal Transform m_Transform;
         internal bool m_Active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components) : this(name, true)
         {
             foreach (Type t in components) AddComponent(t);
@@ -75,8 +73,7 @@ namespace UnityEngine
             if (type == typeof(RectTransform) && m_Transform is RectTransform) return m_Transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             }
             var c = (Component)Activator.CreateInstance(type, true);
             Serialization.FillDefaults(c);
@@ -90,22 +87,6 @@ namespace UnityEngine
         public Component GetComponent(Type type) { return Live().FirstOrDefault(type.IsInstanceOfType); }
         public T GetComponent<T>() { return Live().OfType<T>().FirstOrDefault(); }
         public T[] GetComponents<T>() { return Live().OfType<T>().ToArray(); }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-        {
-            var list = new List<T>();
-            Collect(this, includeInactive, list);
-            return list.ToArray();
-        }
-
-        static void Collect<T>(GameObject go, bool includeInactive, List<T> list)
-        {
-            if (!includeInactive && !go.activeInHierarchy) return;
-            list.AddRange(go.Live().OfType<T>());
-            foreach (Transform ch in go.m_Transform.m_Children.ToList()) Collect(ch.m_GameObject, includeInactive, list);
-        }
 
         public T GetComponentInParent<T>()
         {

@@ -10,15 +10,9 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 zero { get { return new Vector2(0f, 0f); } }
-        public static Vector2 one { get { return new Vector2(1f, 1f); } }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return a * d; }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static bool operator ==(Vector2 a, Vector2 b) { return ((Vector3)(a - b)).Near(); }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public bool Equals(Vector2 o) { return x == o.x && y == o.y; }
@@ -35,15 +29,10 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
         public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
-        internal bool Near() { return x * x + y * y + z * z < 1e-10f; }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 operator *(float d, Vector3 a) { return a * d; }
-        public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
-        public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).Near(); }
-        public static bool operator !=(Vector3 a, Vector3 b) { return !(a == b); }
         public bool Equals(Vector3 o) { return x == o.x && y == o.y && z == o.z; }
         public override bool Equals(object o) { return o is Vector3 v && Equals(v); }
         public override int GetHashCode() { return HashCode.Combine(x, y, z); }
@@ -80,8 +69,6 @@ namespace UnityEngine
             t = Mathf.Clamp01(t);
             return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t);
         }
-        public static bool operator ==(Color x, Color y) { return x.Equals(y); }
-        public static bool operator !=(Color x, Color y) { return !x.Equals(y); }
         public bool Equals(Color o) { return r == o.r && g == o.g && b == o.b && a == o.a; }
         public override bool Equals(object o) { return o is Color c && Equals(c); }
         public override int GetHashCode() { return HashCode.Combine(r, g, b, a); }
@@ -106,7 +93,6 @@ namespace UnityEngine
         public static float Round(float f) { return (float)Math.Round(f); }
         public static int RoundToInt(float f) { return (int)Math.Round(f); }
         public static float Abs(float f) { return Math.Abs(f); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
     }
 
     public static class Random

@@ -69,8 +69,6 @@ namespace UnityEngine
             go.m_DontDestroy = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null, true); }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent, false); }
 
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object

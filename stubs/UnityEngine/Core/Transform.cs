@@ -14,12 +14,9 @@ namespace UnityEngine
         Vector3 m_LocalScale = Vector3.one;
 
         public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-        public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
         public int childCount { get { return m_Children.Count; } }
         public Transform GetChild(int index) { return m_Children[index]; }
         public IEnumerator GetEnumerator() { return m_Children.ToList().GetEnumerator(); }
-
-        public void SetParent(Transform p) { SetParent(p, true); }
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -56,19 +53,6 @@ namespace UnityEngine
         {
             list.Remove(item);
             list.Insert(Mathf.Clamp(index, 0, list.Count), item);
-        }
-
-
-        /// <summary>Finds a descendant by a path of child names ("A/B"), active or not.</summary>
-        public Transform Find(string path)
-        {
-            Transform t = this;
-            foreach (string part in path.Split('/'))
-            {
-                t = t.m_Children.FirstOrDefault(c => c.m_GameObject.m_Name == part);
-                if (t == null) return null;
-            }
-            return t;
         }
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }

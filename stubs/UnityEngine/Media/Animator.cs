@@ -9,11 +9,7 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal string m_Name;
-
         public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -84,8 +80,6 @@ namespace UnityEngine
             Find(state, true).Behaviours.Add(behaviour);
         }
 
-        public string CurrentStateName { get { return Current.Name; } }
-
         // ---- Unity API ----
 
         public void SetTrigger(string name) { if (Playing("SetTrigger")) triggers.Add(name); }
@@ -123,7 +117,7 @@ namespace UnityEngine
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return Info(Current, normalized);
+            return Info(normalized);
         }
 
         // ---- engine hooks ----
@@ -281,7 +275,7 @@ namespace UnityEngine
         {
             int v = version;
             State from = Current;
-            AnimatorStateInfo fromInfo = Info(from, normalized);
+            AnimatorStateInfo fromInfo = Info(normalized);
             foreach (StateMachineBehaviour b in from.Behaviours.ToArray())
             {
                 b.OnStateExit(this, fromInfo, 0);
@@ -296,7 +290,7 @@ namespace UnityEngine
             current = s;
             normalized = startTime;
             entered = true;
-            AnimatorStateInfo info = Info(s, startTime);
+            AnimatorStateInfo info = Info(startTime);
             foreach (StateMachineBehaviour b in s.Behaviours.ToArray())
             {
                 b.OnStateEnter(this, info, 0);
@@ -324,9 +318,9 @@ namespace UnityEngine
             }
         }
 
-        private AnimatorStateInfo Info(State s, float time)
+        private AnimatorStateInfo Info(float time)
         {
-            return new AnimatorStateInfo { m_Name = s.Name, normalizedTime = time, length = s.Length };
+            return new AnimatorStateInfo { normalizedTime = time };
         }
     }
 }

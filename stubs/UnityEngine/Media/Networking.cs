@@ -99,7 +99,6 @@ namespace UnityEngine.Networking
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
-        public long responseCode { get; private set; }
         public string error { get; private set; }
         public ulong downloadedBytes { get; private set; }
 
@@ -143,7 +142,6 @@ namespace UnityEngine.Networking
                     Fail("Cannot connect to destination host");
                     return null;
                 }
-                responseCode = 200;
                 return File.ReadAllBytes(path);
             }
             if (Application.internetReachability == NetworkReachability.NotReachable)
@@ -158,11 +156,11 @@ namespace UnityEngine.Networking
             using (MemoryStream buffer = new MemoryStream())
             {
                 response.Content.ReadAsStream(cts.Token).CopyTo(buffer);
-                responseCode = (int)response.StatusCode;
-                if (responseCode >= 400)
+                int code = (int)response.StatusCode;
+                if (code >= 400)
                 {
                     isHttpError = true;
-                    error = "HTTP/" + response.Version.Major + "." + response.Version.Minor + " " + responseCode + " "
+                    error = "HTTP/" + response.Version.Major + "." + response.Version.Minor + " " + code + " "
                         + (response.ReasonPhrase ?? response.StatusCode.ToString());
                 }
                 return buffer.ToArray();
@@ -172,7 +170,6 @@ namespace UnityEngine.Networking
         private void Fail(string message)
         {
             isNetworkError = true;
-            responseCode = 0;
             error = message;
         }
 
@@ -225,12 +222,9 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting { get { return false; } }
-        public bool isDone { get { return true; } }
-        public string url { get { return request.url; } }
         /// <summary>Null on success.</summary>
         public string error { get { return request.error; } }
         public byte[] bytes { get { return request.downloadHandler.data; } }
-        public string text { get { return request.downloadHandler.text; } }
         /// <summary>A new texture from the bytes each time (an 8x8 placeholder when they are not an image).</summary>
         public Texture2D texture { get { return DownloadHandler.Decode(bytes); } }
 

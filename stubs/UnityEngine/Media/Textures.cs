@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Texture, Texture2D, TextureFormat, Sprite and ColorUtility. A Texture2D keeps
+// Stand-in for UnityEngine.Texture, Texture2D, Sprite and ColorUtility. A Texture2D keeps
 // RGBA bytes; PNG/JPG decoding is StbImageSharp's, PNG encoding StbImageWriteSharp's.
 using System;
 using System.IO;
@@ -7,8 +7,6 @@ using StbImageWriteSharp;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-
     public class Texture : Object
     {
         public virtual int width { get { return 0; } }
@@ -21,9 +19,7 @@ namespace UnityEngine
         private int h;
         private byte[] pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
             w = Math.Max(0, width);
             h = Math.Max(0, height);
@@ -66,8 +62,6 @@ namespace UnityEngine
                 return stream.ToArray();
             }
         }
-
-        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
     }
 
     public sealed class Sprite : Object

@@ -99,7 +99,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { AddDelegate(call); }
-        public void RemoveListener(UnityAction<T0> call) { RemoveDelegate(call); }
         public void Invoke(T0 arg0) { InvokeEach<UnityAction<T0>>(a => a(arg0)); }
     }
 }

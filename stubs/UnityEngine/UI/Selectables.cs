@@ -78,9 +78,7 @@ namespace UnityEngine.UI
             [SerializeField] private string m_Text;
             [SerializeField] private Sprite m_Image;
 
-            public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
             public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get { return m_Text; } set { m_Text = value; } }
@@ -128,12 +126,6 @@ namespace UnityEngine.UI
             {
                 m_Options.Add(new OptionData(s));
             }
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
             RefreshShownValue();
         }
 
