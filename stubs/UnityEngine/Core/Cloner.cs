@@ -62,21 +62,7 @@ namespace UnityEngine
     {
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
-            if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (source == null)
-            {
-                Object copy = original is ScriptableObject ? (Object)Activator.CreateInstance(original.GetType(), true) : original.CloneShallow();
-                CopyFields(original, copy, typeof(Object), o => o);
-                copy.m_Name = original.m_Name + "(Clone)";
-                if (copy is ScriptableObject so)
-                {
-                    EngineLoop.scriptables.Add(so);
-                    Messages.Send(so, "Awake");
-                    Messages.Send(so, "OnEnable");
-                }
-                return copy;
-            }
             var map = new Dictionary<Object, Object>();
             GameObject root = CloneTree(source, map);
             Func<object, object> remap = o => o is Object u && map.TryGetValue(u, out Object m) ? m : o;

@@ -92,9 +92,7 @@ namespace UnityEngine
             Type type = AppDomain.CurrentDomain.GetAssemblies()
                 .SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException e) { return e.Types.Where(t => t != null).ToArray(); } })
                 .FirstOrDefault(t => (t.Name == className || t.FullName == className) && typeof(ScriptableObject).IsAssignableFrom(t) && !t.IsAbstract);
-            if (type != null) return CreateInstance(type);
-            Debug.LogError("Instance of " + className + " couldn't be created because there is no script with that name.");
-            return null;
+            return CreateInstance(type);
         }
     }
 

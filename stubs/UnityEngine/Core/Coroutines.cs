@@ -33,17 +33,10 @@ namespace UnityEngine
         public override bool keepWaiting { get { return !m_Predicate(); } }
     }
 
-    /// <summary>A background operation; engine parts set isDone/progress when they finish.</summary>
+    /// <summary>A background operation; engine parts set isDone when they finish.</summary>
     public class AsyncOperation : YieldInstruction
     {
-        bool m_Done;
-        public bool isDone
-        {
-            get { return m_Done; }
-            internal set { m_Done = value; if (value) progress = 1f; }
-        }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
+        public bool isDone { get; internal set; }
     }
 
     public sealed class Coroutine : YieldInstruction

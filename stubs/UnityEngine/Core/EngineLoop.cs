@@ -193,9 +193,6 @@ namespace UnityEngine
                         foreach (Component c in g.m_Components) c.m_Destroyed = true;
                     }
                     break;
-                case Transform t:
-                    Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject '" + t.name + "' instead.");
-                    break;
                 case Component c:
                     StopComponents(new List<Component> { c });
                     if (c.m_Awoken && c is MonoBehaviour) Messages.Send(c, "OnDestroy");

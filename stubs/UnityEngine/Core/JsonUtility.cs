@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public static object FromJson(string json, Type type)
         {
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + "'.");
             try { return JsonConvert.DeserializeObject(json, type, settings); }
             catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }

@@ -21,15 +21,6 @@ namespace UnityEngine
 
         public int GetInstanceID() { return instanceId; }
 
-        /// <summary>A field-for-field copy with its own identity (Instantiate of plain assets).</summary>
-        internal Object CloneShallow()
-        {
-            var o = (Object)MemberwiseClone();
-            o.instanceId = ++nextId;
-            o.m_DontDestroy = false;
-            return o;
-        }
-
         internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.m_Destroyed; }
 
         public static implicit operator bool(Object o) { return Alive(o); }

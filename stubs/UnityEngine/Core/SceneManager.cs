@@ -25,7 +25,7 @@ namespace UnityEngine.SceneManagement
             build();
         }
 
-        /// <summary>The load happens at the end of the frame (once allowSceneActivation is true).</summary>
+        /// <summary>The load happens at the end of the frame.</summary>
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
@@ -37,7 +37,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var p in pending.ToList())
             {
-                if (!p.op.allowSceneActivation) { p.op.progress = 0.9f; continue; }
                 pending.Remove(p);
                 LoadScene(p.name);
                 p.op.isDone = true;

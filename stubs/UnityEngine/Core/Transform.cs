@@ -21,8 +21,6 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if (p == m_Parent) return;
-            for (Transform t = p; t != null; t = t.m_Parent)
-                if (t == this) { Debug.LogError("Cannot make a transform its own ancestor."); return; }
             Vector3 world = position;
             Vector3 worldEuler = eulerAngles;
             bool was = m_GameObject.activeInHierarchy;

@@ -3,7 +3,6 @@
 // events at normalized times, state behaviours), run by the frame loop with Unity's parameter rules.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine
 {
@@ -99,13 +98,7 @@ namespace UnityEngine
             {
                 return;
             }
-            State s = Find(stateName, false);
-            if (s == null)
-            {
-                Debug.LogWarning("Animator.Play: State could not be found: " + stateName);
-                return;
-            }
-            pendingPlay = s;
+            pendingPlay = Find(stateName, false);
             pendingPlayTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime;
         }
 
@@ -125,29 +118,6 @@ namespace UnityEngine
         internal override void EngineOnDisable()
         {
             ResetState();
-        }
-
-        internal override void EngineCopyFrom(Component source, Func<object, object> remap)
-        {
-            base.EngineCopyFrom(source, remap);
-            Animator from = (Animator)source;
-            states = from.states.ConvertAll(s => CopyState(s, remap));
-            unnamedState = CopyState(from.unnamedState, remap);
-            transitions = new List<Transition>(from.transitions);
-            bools = new Dictionary<string, bool>();
-            triggers = new HashSet<string>();
-            ResetState();
-        }
-
-        private static State CopyState(State s, Func<object, object> remap)
-        {
-            State copy = new State { Name = s.Name, Length = s.Length, Next = s.Next };
-            foreach (KeyValuePair<float, Action> e in s.Events)
-            {
-                copy.Events.Add(new KeyValuePair<float, Action>(e.Key, (Action)UnityEventBase.RemapDelegate(e.Value, remap)));
-            }
-            copy.Behaviours.AddRange(s.Behaviours);
-            return copy;
         }
 
         internal override void EngineTick(float dt)

@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.AudioClip and AudioSource: silent clips with a length, and a source that
 // "plays" for the clip's length (divided by |pitch|) of game time unless it loops.
-using System;
 
 namespace UnityEngine
 {
@@ -63,12 +62,6 @@ namespace UnityEngine
 
         internal override void EngineOnDisable()
         {
-            Stop();
-        }
-
-        internal override void EngineCopyFrom(Component source, Func<object, object> remap)
-        {
-            base.EngineCopyFrom(source, remap);
             Stop();
         }
 

@@ -49,10 +49,6 @@ namespace UnityEngine.Networking
 
         public static Texture2D GetContent(UnityWebRequest www)
         {
-            if (!www.isDone)
-            {
-                throw new InvalidOperationException("Cannot get content from an unfinished UnityWebRequest object");
-            }
             if (www.isNetworkError)
             {
                 throw new InvalidOperationException(www.error);
@@ -83,8 +79,6 @@ namespace UnityEngine.Networking
             Timeout = Timeout.InfiniteTimeSpan
         };
 
-        private bool sent;
-
         public UnityWebRequest(string url, string method)
         {
             this.url = url;
@@ -96,7 +90,6 @@ namespace UnityEngine.Networking
         /// <summary>Seconds; 0 = no timeout.</summary>
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
-        public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
         public bool isHttpError { get; private set; }
         public string error { get; private set; }
@@ -110,11 +103,6 @@ namespace UnityEngine.Networking
         /// <summary>Runs the request to its end now; the returned operation is already done.</summary>
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
-            if (sent)
-            {
-                throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin request");
-            }
-            sent = true;
             byte[] body = null;
             try
             {
@@ -126,7 +114,6 @@ namespace UnityEngine.Networking
             }
             downloadedBytes = (ulong)(body?.Length ?? 0);
             downloadHandler?.Complete(body ?? new byte[0]);
-            isDone = true;
             return new UnityWebRequestAsyncOperation(this);
         }
 

@@ -76,13 +76,10 @@ namespace UnityEngine.UI
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
 
             public OptionData(string text) { m_Text = text; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
 
             public string text { get { return m_Text; } set { m_Text = value; } }
-            public Sprite image { get { return m_Image; } set { m_Image = value; } }
         }
 
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -135,16 +132,6 @@ namespace UnityEngine.UI
             if (m_CaptionText != null)
             {
                 m_CaptionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text : "";
-            }
-        }
-
-        internal override void EngineCopyFrom(Component source, Func<object, object> remap)
-        {
-            base.EngineCopyFrom(source, remap);
-            m_Options = new List<OptionData>();
-            foreach (OptionData o in ((Dropdown)source).m_Options)
-            {
-                m_Options.Add(new OptionData(o.text, o.image));
             }
         }
     }
