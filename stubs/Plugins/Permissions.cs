@@ -10,7 +10,7 @@ public static class PermissionHost
 
 public static class AndroidRuntimePermissions
 {
-    public enum Permission { Denied = 0, Granted = 1, ShouldAsk = 2 }
+    public enum Permission { Denied = 0, Granted = 1 }
 
     /// <summary>Shows the prompt and returns the answer at once.</summary>
     public static Permission RequestPermission(string permission)

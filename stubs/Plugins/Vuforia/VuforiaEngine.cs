@@ -66,7 +66,7 @@ namespace Vuforia
 
     public class VuforiaRuntime
     {
-        public enum InitState { NOT_INITIALIZED, INITIALIZING, INITIALIZED }
+        public enum InitState { NOT_INITIALIZED, INITIALIZED }
 
         internal VuforiaRuntime()
         {

@@ -127,9 +127,9 @@ namespace UnityEngine
             return null;
         }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+        public void SendMessage(string methodName) { SendMessage(methodName, null); }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        public void SendMessage(string methodName, object value)
         {
             bool received = false;
             if (activeInHierarchy)
@@ -144,10 +144,8 @@ namespace UnityEngine
                     Messages.Invoke(mb, m, args);
                 }
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
+            if (!received)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + m_Name + ")");
         }
     }
-
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 }

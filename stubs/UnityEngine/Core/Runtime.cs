@@ -20,7 +20,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+    public enum NetworkReachability { NotReachable = 0, ReachableViaLocalAreaNetwork = 2 }
 
     /// <summary>Application state; the paths and reachability are set by the host.</summary>
     public static class Application
@@ -67,7 +67,7 @@ namespace UnityEngine
         }
     }
 
-    public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+    public enum ScreenOrientation { Portrait = 1, LandscapeLeft = 3 }
 
     public static class SleepTimeout
     {

@@ -29,7 +29,7 @@ namespace UnityEngine.UI
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public enum FitMode { Unconstrained, MinSize, PreferredSize }
+        public enum FitMode { Unconstrained, PreferredSize }
 
         public FitMode verticalFit = FitMode.Unconstrained;
 
