@@ -1,5 +1,5 @@
 // Stands in for the games' content server: answers the games' requests with the files in data/,
-// chosen by the request's query keys (see DESIGN.md, "The content server stand-in").
+// chosen by the request's query keys (see README.md, "Stand-ins").
 using System;
 using System.Collections.Specialized;
 using System.IO;

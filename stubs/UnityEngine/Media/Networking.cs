@@ -197,7 +197,7 @@ namespace UnityEngine
 {
     using UnityEngine.Networking;
 
-    /// <summary>The old WWW: the request is made at construction; `yield return www` resumes next frame.</summary>
+    /// <summary>The old WWW: the request is made at construction; `yield return www` goes on at once.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         private readonly UnityWebRequest request;
