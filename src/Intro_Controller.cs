@@ -386,13 +386,17 @@ public class Intro_Controller : MonoBehaviour {
             Debug.Log(www.downloadHandler.text);
             KZGenericDataSet receivedGenericDataSet = JsonUtility.FromJson<KZGenericDataSet>(json);
             Debug.Log("ENTRIES: " + receivedGenericDataSet.Entries.Length);
-            // An empty answer counts as failure: defaults are fed and the event is raised here,
-            // and GetSeasons still goes on with its own branch afterwards.
+            // An empty answer counts as failure: defaults are fed and the event is raised here once
+            // the splash is done; the screen change it brings ends GetSeasons.
             if (receivedGenericDataSet.Entries.Length <= 0)
             {
                 Debug.Log("THERE IS NO GENERIC DATA!, assign default and go to internet issues");
                 inGameGenericData.Feed(defaultGenericData.DataSet);
                 inGameGenericData.PopulateDictionary();
+                while (!isTransitionReady)
+                {
+                    yield return new WaitForEndOfFrame();
+                }
                 OnDownloadFailed.Raise();
                 yield break;
             }

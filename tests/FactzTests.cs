@@ -283,6 +283,15 @@ public class FactzTests : IClassFixture<ServerFixture>
             Game.Do("wait 4.1");
             Assert.Equal("screens: PreparingLanguage", Screens());
         }
+        // Empty generic texts from the server: the whole splash, then no connection.
+        using (ContentServer empty = Serve("es-mx/generic_2.json", "{\"Entries\":[]}"))
+        {
+            Game.Launch("factz", empty.BaseUrl);
+            Game.Do("wait 0.1");
+            Assert.Equal("screens: SplashScreen", Screens());
+            Game.Do("wait 6");
+            Assert.Equal("screens: NoInternet", Screens());
+        }
         // Stored only: the stored content.
         ToMain(server, Downloaded(), online: false);
         Assert.Contains("SeasonsBottom/SeasonName: Temporada 1", Game.Do("show"));
