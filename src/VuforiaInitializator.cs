@@ -60,6 +60,8 @@ public class VuforiaInitializator : MonoBehaviour
 
     public void OnCloseCam()
     {
+        // Cancels a wait still running, so it cannot mark the closed camera started.
+        StopAllCoroutines();
         VuforiaBehaviour.Instance.enabled = false;
 
         mVuforiaStarted = false;
