@@ -87,11 +87,11 @@ public class FactDeliverer
     }
 
     /// <summary>
-    /// This is the remaining share, not the completed share: 3 left out of 10 gives 0.3. With no
-    /// facts it is 0/0, which gives NaN.
+    /// The share no longer new: 3 left out of 10 gives 0.7. With no facts it is 0/0, which gives
+    /// NaN.
     /// </summary>
     public float PercentageCompleted()
     {
-        return (float)factsRemaining.Count / (float)allFacts.Count;
+        return 1f - (float)factsRemaining.Count / (float)allFacts.Count;
     }
 }
