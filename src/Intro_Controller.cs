@@ -120,6 +120,7 @@ public class Intro_Controller : MonoBehaviour {
             KZSeasonGroup downloadedSeasonMetaData = JsonUtility.FromJson<KZSeasonGroup>(json);
             internetSeasonsData.Feed(downloadedSeasonMetaData);
         }
+        www.Dispose();
 
 
         Debug.Log("LOCAL? " + b_doesLocalContentExists + " INT? "+ b_IsInternetAvailable);
@@ -375,6 +376,7 @@ public class Intro_Controller : MonoBehaviour {
         if (www.isNetworkError || www.isHttpError)
         {
             Debug.Log(www.error);
+            www.Dispose();
             inGameGenericData.Feed(defaultGenericData.DataSet);
             inGameGenericData.PopulateDictionary();
         }
@@ -384,6 +386,7 @@ public class Intro_Controller : MonoBehaviour {
 
             string json = www.downloadHandler.text;
             Debug.Log(www.downloadHandler.text);
+            www.Dispose();
             KZGenericDataSet receivedGenericDataSet = JsonUtility.FromJson<KZGenericDataSet>(json);
             Debug.Log("ENTRIES: " + receivedGenericDataSet.Entries.Length);
             // An empty answer counts as failure: defaults are fed and the event is raised here once
