@@ -92,11 +92,13 @@ public class PrepareLanguage_Controller : MonoBehaviour {
         // the in-game set is fed from whatever localGenericData already holds.
         if (www.isNetworkError || www.isHttpError) {
             Debug.Log(www.error);
+            www.Dispose();
             OnDownloadFailed.Raise();
         } else {
             Debug.Log("From uploaded, response");
             string result = www.downloadHandler.text;
             Debug.Log(www.downloadHandler.text);
+            www.Dispose();
 
             KZGenericDataSet dataParsed = JsonUtility.FromJson<KZGenericDataSet>(result);
             Debug.Log("ENTRIES: " + dataParsed.Entries.Length);
@@ -127,13 +129,16 @@ public class PrepareLanguage_Controller : MonoBehaviour {
         UnityWebRequest seasonWWW = UnityWebRequest.Get(seasonsFullPath);
         seasonWWW.timeout = 5;
         yield return seasonWWW.SendWebRequest();
-        // If this request fails, the loop below uses whatever internetSeasonsMetaData held before.
+        // If this request fails, the run stops here, as it does for a failed season below.
         if (seasonWWW.isNetworkError || seasonWWW.isHttpError) {
             Debug.Log(seasonWWW.error);
+            seasonWWW.Dispose();
             OnDownloadFailed.Raise();
+            yield break;
         } else {
             Debug.Log("From uploaded, response");
             string result = seasonWWW.downloadHandler.text;
+            seasonWWW.Dispose();
             KZSeasonGroup downloadedSeasonMetaData = JsonUtility.FromJson<KZSeasonGroup>(result);
             internetSeasonsMetaData.Feed(downloadedSeasonMetaData);
         }
@@ -164,11 +169,13 @@ public class PrepareLanguage_Controller : MonoBehaviour {
             yield return www.SendWebRequest();
             if (www.isNetworkError || www.isHttpError) {
                 Debug.Log(www.error);
+                www.Dispose();
                 OnDownloadFailed.Raise();
                 yield break;
             } else {
                 Debug.Log("From uploaded, response");
                 string result = www.downloadHandler.text;
+                www.Dispose();
                 KZSeasonData dataParsed = JsonUtility.FromJson<KZSeasonData>(result);
                 internetSeasons[i] = ScriptableObject.CreateInstance("KZSeasonScriptableObject") as KZSeasonScriptableObject;
                 localSeasons[i] = ScriptableObject.CreateInstance("KZSeasonScriptableObject") as KZSeasonScriptableObject;
