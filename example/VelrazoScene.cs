@@ -70,8 +70,7 @@ public static class VelrazoScene
         Host.Add<Main_Settup>(main, ("languageChanger", languageChanger), ("datasetChanger", datasetChanger), ("soundManager", soundManager));
 
         // ---- loading: cache, localization, cards, progress ----
-        // The loading screen comes first: CardManager's Awake finds LoadingHandler, which must have awoken by then
-        // (an ExpiringSingleton found before its Awake destroys itself).
+        // The loading screen comes first: CardManager's Awake finds LoadingHandler to add its cards to the total.
         GameObject loading = Panel("Loading", r);
         GameObject flag = Host.Make("LoadingFlag", loading.transform);
         CanvasGroup flagGroup = flag.AddComponent<CanvasGroup>();

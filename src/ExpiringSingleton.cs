@@ -26,7 +26,7 @@ public class ExpiringSingleton<T> : MonoBehaviour where T : Component
     public virtual void Awake()
     {
         // Subclasses must call base.Awake or the static reference is never set by this path.
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this as T;
         }

@@ -23,7 +23,7 @@ public class PersistentSingleton<T> : MonoBehaviour where T : Component
     }
     public virtual void Awake()
     {
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this as T;
             // Only the first instance is kept across scenes; duplicates from later scenes are
