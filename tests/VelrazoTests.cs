@@ -160,6 +160,10 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal(File.ReadAllText(bundled), File.ReadAllText(Path.Combine(data, "Cache_es-mx", "locCache.json")));
         Assert.Equal("Elige una carta", Text("CardMenu/MenuTitle"));
         Assert.Equal("Animales: Sonidos (#FA9E29FF)", Text("CardMenu/CardList/Card0/Title"));
+        // A card tapped while the texts still load: back on the menu, its texts come all the same.
+        Game.Launch("velrazo", other.BaseUrl, data);
+        Do("wait 0.1", "send Card0 OnPointerClick", "wait 3.5", "send CoverBackButton OnPointerClick");
+        Assert.Equal("Elige una carta", Text("CardMenu/MenuTitle"));
     }
 
     [Fact]

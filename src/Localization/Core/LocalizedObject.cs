@@ -58,6 +58,13 @@ namespace Localization.Core
             if(!alreadyLocalized)localizeCoroutine = StartCoroutine(Localize());
         }
 
+        private void OnDisable()
+        {
+            // Deactivating the object stops Localize (disabling only this component does not), so
+            // the next OnEnable must be free to run it again.
+            if(!gameObject.activeInHierarchy)beingLocalized = false;
+        }
+
         #endregion
 
         #region Object Life Stuff
@@ -152,7 +159,8 @@ namespace Localization.Core
         }
 
         /// <summary>
-        /// The callback is registered twice: once as onRuntimeChangeEnd and once through onFinish.
+        /// The callback is registered as onRuntimeChangeEnd, so it runs once the UI is updated and
+        /// only when args is non-null.
         /// </summary>
         public void ChangeLocalizedValue(string newKey, string[] args = null, UnityAction<string[]> changeFinished = null)
         {
@@ -162,9 +170,9 @@ namespace Localization.Core
             if(changeFinished != null)
             {
                 onRuntimeChangeEnd.AddListener(changeFinished);
-                SetLocalizedValue(false, args, changeFinished);
+                SetLocalizedValue(false, args);
             }
-            else SetLocalizedValue(false);
+            else SetLocalizedValue(false, args);
         }
         #endregion
 
