@@ -417,6 +417,11 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.DoesNotContain("/images/", requests.ToString());
         Assert.Equal(image, LocalizationManager.Instance.GetLocalizedValue(DlDataType.IMAGE, "Img_Logo"));
         Assert.Equal("Escoge una carta", Text("CardMenu/MenuTitle"));
+        // A picture that cannot be fetched is left out of the cache and the loading goes on.
+        using ContentServer noImage = Serve("es-mx/localization_1.json", t => t.Replace(Cached, "\"value\":\"Escoge una carta\",\"data_type\":\"TEXT\",\"last_mod\":\"1800000000\"").Replace("{host}/images/", "http://127.0.0.1:9/"));
+        data = Menu(noImage.BaseUrl);
+        Assert.Equal("screens: CardMenu", Screens());
+        Assert.DoesNotContain("Img_Logo", File.ReadAllText(Path.Combine(data, "Cache_es-mx", "locCache.json")));
     }
 
     [Fact]

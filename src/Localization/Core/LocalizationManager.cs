@@ -150,6 +150,7 @@ namespace Localization.Core{
             if (www.isNetworkError || www.isHttpError)
             {
                 Debug.Log("LocMan_image download had an error, src: " + fileURL + "\t" + www.isNetworkError + " " + www.isHttpError +" "+ www.error +" "+ www.downloadedBytes);
+                www.Dispose();
 
                 DownloadErrorHandler.dataLoadError = fromRetry ? DataLoadError.RetryChainFailed : DataLoadError.ClosedServer;
                 
@@ -162,6 +163,7 @@ namespace Localization.Core{
             // The full list replaces languageData, and LocalizedDataLoading then saves every entry
             // to the cache because fromServer is true.
             languageData = JsonHelper.FromJson<DataEntry>(www.downloadHandler.text);
+            www.Dispose();
             DataConnectionSuccess();
         }
 
@@ -191,6 +193,7 @@ namespace Localization.Core{
                     if (www.isNetworkError || www.isHttpError)
                     {
                         Debug.Log("LocMan_image download had an error, src: " + serverURL + "\t" + www.isNetworkError + " " + www.isHttpError +" "+ www.error);
+                        www.Dispose();
 
                         // A failed patch check is treated as a local failure, so the cached data
                         // is not used.
@@ -205,6 +208,7 @@ namespace Localization.Core{
                         yield return new WaitUntil(() => www.downloadHandler.isDone);
 
                         Debug.Log("Loc_Man: Got data from internet " + www.downloadHandler.text);
+                        www.Dispose();
 
                         // Any key whose timestamp differs triggers a full download; keys only on
                         // the server or only in the cache do not.
@@ -305,15 +309,22 @@ namespace Localization.Core{
                             www.timeout = 5;
                             yield return www.SendWebRequest();
 
-                            tmpText = DownloadHandlerTexture.GetContent(www);
-                            yield return new WaitUntil(() => www.downloadHandler.isDone);
+                            // A failed image is only logged and left out of the cache, so the
+                            // loading goes on without it.
+                            if(www.isNetworkError || www.isHttpError)
+                                Debug.Log("LocMan_image download had an error, src: " + languageData[i].Value + "\t" + www.error);
+                            else{
+                                tmpText = DownloadHandlerTexture.GetContent(www);
+                                yield return new WaitUntil(() => www.downloadHandler.isDone);
 
-                            tmpCachImg.Save(
-                                languageData[i].Key, 
-                                tmpText, 
-                                languageData[i].TimeStamp.ToString(),
-                                null
-                            );
+                                tmpCachImg.Save(
+                                    languageData[i].Key, 
+                                    tmpText, 
+                                    languageData[i].TimeStamp.ToString(),
+                                    null
+                                );
+                            }
+                            www.Dispose();
                         }
 
                         LoadingHandler.Instance.IncrementReadyElements();

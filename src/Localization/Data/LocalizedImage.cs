@@ -21,15 +21,17 @@ namespace Localization.Data
             if(www.isNetworkError || www.isHttpError)
             {
                 Debug.Log("image download had an error, src: " + _url);
-                // On error, result gets the error string cast to T, so T must accept a string.
+                // On error, result gets the error string when T accepts a string, else default(T).
                 // onFinished is not invoked in this case.
-                T outputError = (T)System.Convert.ChangeType(www.error, typeof(string));
+                T outputError = www.error is T ? (T)(object)www.error : default(T);
+                www.Dispose();
                 result(outputError);
             }
             else
             {
                 Texture2D loadedTexture = DownloadHandlerTexture.GetContent(www);
                 yield return new WaitUntil(()=>www.downloadHandler.isDone);
+                www.Dispose();
                 string msgValue = fromServer ? "server URL" : "Local URL";
                 Debug.Log("Image got from " + msgValue + " successfully " + _url);
                 // On success T must be Texture2D.
