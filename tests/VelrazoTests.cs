@@ -160,6 +160,10 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal(File.ReadAllText(bundled), File.ReadAllText(Path.Combine(data, "Cache_es-mx", "locCache.json")));
         Assert.Equal("Elige una carta", Text("CardMenu/MenuTitle"));
         Assert.Equal("Animales: Sonidos (#FA9E29FF)", Text("CardMenu/CardList/Card0/Title"));
+        // A card tapped while the texts still load: back on the menu, its texts come all the same.
+        Game.Launch("velrazo", other.BaseUrl, data);
+        Do("wait 0.1", "send Card0 OnPointerClick", "wait 3.5", "send CoverBackButton OnPointerClick");
+        Assert.Equal("Elige una carta", Text("CardMenu/MenuTitle"));
     }
 
     [Fact]
@@ -413,6 +417,11 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.DoesNotContain("/images/", requests.ToString());
         Assert.Equal(image, LocalizationManager.Instance.GetLocalizedValue(DlDataType.IMAGE, "Img_Logo"));
         Assert.Equal("Escoge una carta", Text("CardMenu/MenuTitle"));
+        // A picture that cannot be fetched is left out of the cache and the loading goes on.
+        using ContentServer noImage = Serve("es-mx/localization_1.json", t => t.Replace(Cached, "\"value\":\"Escoge una carta\",\"data_type\":\"TEXT\",\"last_mod\":\"1800000000\"").Replace("{host}/images/", "http://127.0.0.1:9/"));
+        data = Menu(noImage.BaseUrl);
+        Assert.Equal("screens: CardMenu", Screens());
+        Assert.DoesNotContain("Img_Logo", File.ReadAllText(Path.Combine(data, "Cache_es-mx", "locCache.json")));
     }
 
     [Fact]
