@@ -162,8 +162,7 @@ public class CardManager : ExpiringSingleton<CardManager>
 
     IEnumerator LoadServerCardData(string cardURL)
     {
-        // currentlyOccupied is cleared in TryCacheEntry, so after an HTTP error it stays true
-        // until the next load.
+        // currentlyOccupied is cleared in TryCacheEntry, or on an HTTP error below.
         currentlyOccupied = true;
         Debug.Log("Card data load on server started");
 
@@ -180,23 +179,27 @@ public class CardManager : ExpiringSingleton<CardManager>
         {
             Debug.LogError("json download had an error, src: " + cardURL+" aborting card load...\t" + www.error);
             DownloadErrorHandler.dataLoadError = DataLoadError.Unknown;
+            currentlyOccupied = false;
             ServerFail();
         }
         else
         {
             Debug.Log("DOWNLOADED FROM SERVER");
             Debug.Log(www.downloadHandler.text);
-            //assign every content of the www to our big class
-            tmpGamePage = JsonUtility.FromJson<GamePageData>(www.downloadHandler.text);
+            //assign every content of the www to our big class; a body that is no card keeps the
+            //empty page, whose null id TryCacheEntry routes to CacheFail
+            try { tmpGamePage = JsonUtility.FromJson<GamePageData>(www.downloadHandler.text) ?? tmpGamePage; }
+            catch (ArgumentException) { }
 
             Debug.Log(www.url);
             yield return new WaitUntil(() => www.downloadHandler.isDone);
 
-            // A null id from malformed JSON makes the dictionary throw a null reference exception,
+            // A null id from malformed JSON makes the dictionary throw an argument null exception,
             // which is caught and routed to CacheFail.
             TryCacheEntry(tmpGamePage.id, tmpGamePage.words, tmpGamePage.last_mod, 
                 CacheFail, null);
         }
+        www.Dispose();
         loadProcess = null;
     }
 
@@ -243,6 +246,7 @@ public class CardManager : ExpiringSingleton<CardManager>
                     DownloadErrorHandler.dataLoadError = DataLoadError.DataPatchFailed;
                     Debug.Log("Using local data");
                     grabbedUpdateFromServer = false;
+                    www.Dispose();
                     // The first failed request stops the check. Cards already updated stay in the
                     // cache, but grabbedUpdateFromServer is reset to false, so the file is not
                     // re-read.
@@ -251,9 +255,12 @@ public class CardManager : ExpiringSingleton<CardManager>
                 else
                 {
                     GamePageData serverDataEntry = new GamePageData();
-                    serverDataEntry = JsonUtility.FromJson<GamePageData>(www.downloadHandler.text);
+                    // A body that is no card keeps the empty entry, which matches no cached card.
+                    try { serverDataEntry = JsonUtility.FromJson<GamePageData>(www.downloadHandler.text) ?? serverDataEntry; }
+                    catch (ArgumentException) { }
 
                     yield return new WaitUntil(() => www.downloadHandler.isDone);
+                    www.Dispose();
 
                     for (int j = 0; j < gamePageFullData.Length; j++)
                     {
@@ -354,8 +361,9 @@ public class CardManager : ExpiringSingleton<CardManager>
     }
 
     /// <summary>
-    /// Writes the entry to disk first, then mirrors it into cardDictionary. Only a null reference
-    /// exception is caught, and any other exception propagates.
+    /// Mirrors the entry into cardDictionary first, so a null id throws before it reaches the disk,
+    /// then writes it to disk. Only a null reference or argument null exception is caught, and any
+    /// other exception propagates.
     /// </summary>
     void TryCacheEntry(string id, string words, string lastMod, Action fail, Action success)
     {
@@ -372,17 +380,17 @@ public class CardManager : ExpiringSingleton<CardManager>
             };
 
             Debug.Log(id);
-            gameCacheEntry.AddNewCacheEntry(data);
-
             if (cardDictionary.ContainsKey(id))
                 cardDictionary[id] = words;
             else
                 cardDictionary.Add(id, words);
 
+            gameCacheEntry.AddNewCacheEntry(data);
+
                 success?.Invoke();
             currentlyOccupied = false;
         }
-        catch (NullReferenceException)
+        catch (Exception e) when (e is NullReferenceException || e is ArgumentNullException)
         {
             Debug.LogError("No Card Found with the data grabbed from json URL, Aborting card load");
             fail?.Invoke();
@@ -395,6 +403,7 @@ public class CardManager : ExpiringSingleton<CardManager>
     {
         Debug.Log("Fail cache");
         DownloadErrorHandler.dataLoadError = DataLoadError.NoInternetConnection;
+        StopAllLoading();
         onLoadFail.Invoke();
     }
 

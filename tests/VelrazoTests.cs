@@ -439,6 +439,10 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("Mono|Oso@1700000000", pages["0|1|1"]);
         Assert.Equal("Mono|Oso", CardWords(2));
         Assert.Equal("Las Mañanitas|Cielito Lindo|La Bamba|Los Pollitos", CardWords(1));
+        // A served card that is no card (its words a list): the update check goes on, the cached card stays.
+        using ContentServer listed = Serve("es-mx/cards.json", t => t.Replace("\"Perro|Gato|Vaca|Pato|León\"", "[\"Perro\"]"));
+        Menu(listed.BaseUrl);
+        Assert.Equal("Perro|Gato|Vaca|Pato|León", CardWords(0));
     }
 
     [Fact]
@@ -474,6 +478,13 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("screens: CardMenu", Screens());
         Do("send Card0 OnPointerClick");
         Assert.Equal("Animales: Sonidos", Text("GameCover/CoverTitle"));
+        // A downloaded card that is no card (its words a list): the error shows, and nothing of it is cached.
+        using ContentServer listed = Serve("en/cards.json", t => t.Replace("\"Dog|Cat|Cow|Duck|Lion\"", "[\"Dog\"]"));
+        data = English(listed.BaseUrl);
+        Game.Launch("velrazo", listed.BaseUrl, data);
+        Until(() => Screens().Contains("DownloadError"));
+        Menu(server, data);
+        Assert.Equal("Dog|Cat|Cow|Duck|Lion", CardWords(0));
     }
 
     [Fact]
