@@ -114,6 +114,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 	[Space (8)]
 	Dictionary<int, bool> resultsDictionary = new Dictionary<int, bool>();
 	int lastDictionaryIndex;
+	// Set when every word has been shown, so the word left on screen was already answered.
+	bool allWordsShown;
 
 	/// <summary>
 	/// Last whole second for which the mini clock ticked. The countdown compares it with the
@@ -413,6 +415,7 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 		if (resultsDictionary.Count >= selectedGameCard.gameCardData.wordList.Count)
         {
 			timeLeft = 0;
+			allWordsShown = true;
 			return;
         }
 
@@ -436,7 +439,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 	#region Results and Endgame Behaviour
 
 	/// <summary>
-	/// Clears the old result rows, then adds one row per shown word in dictionary order.
+	/// Clears the old result rows, then adds one row per answered word in dictionary order. The
+	/// word still on screen at time-up is unanswered, so its row, the last one, is destroyed.
 	/// </summary>
 	public void ShowResults()
 	{
@@ -459,7 +463,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 				resultBlock.SetValues (successColor, selectedGameCard.gameCardData.wordList[kvp.Key]);
 		}
 
-		Destroy (resultsHolder.GetChild (resultsHolder.childCount - 1).gameObject);
+		if (!allWordsShown)
+			Destroy (resultsHolder.GetChild (resultsHolder.childCount - 1).gameObject);
 	}
 
 	/// <summary>
@@ -531,8 +536,9 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
         {
             Debug.Log("LAST STORED STATE: " + lastStoredState);
 			// Saved before the state switches to GamePaused, so unpausing restores the exact
-			// state.
-			lastStoredState = gameState;
+			// state. A second pause keeps the state saved by the first.
+			if (gameState != GameState.GamePaused)
+				lastStoredState = gameState;
 			Debug.Log ("Saved State: " + lastStoredState);
 			clockAnimator.speed = 0;
         }
@@ -721,6 +727,7 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 	{
 		timeLeft = m_gameTime;
 		resultsDictionary.Clear ();
+		allWordsShown = false;
 		highestMiniCNumber = Mathf.RoundToInt(timeLeft);
 	}
 

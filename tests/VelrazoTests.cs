@@ -296,6 +296,8 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("screens: GameCover", Screens());
         Do("send PlayButton OnPointerClick");
         ToWord();
+        // Paused twice: resuming still goes on with the word.
+        Do("send PauseButton OnPointerClick", "send PauseButton OnPointerClick", "send ResumeButton OnPointerClick");
         Answer(1, 1, 1, 1, 1);
         Results();
         Do("send PlayAgainButton OnPointerClick");
