@@ -72,8 +72,10 @@ public class LocalizedDropdown : MonoBehaviour {
 
     datasetChanger.ChangeDefaultData();
 
-    // Rebuilt after the change so the labels are read again from inGameData.
+    // Rebuilt after the change so the labels are read again from inGameData. Clearing the options
+    // resets the selection to 0, so the chosen index is set back without calling this again.
     ResetDropdownValues();
+    m_dropdown.SetValueWithoutNotify(value);
 
     multipleLocalizedTexts.ForceChange();
   }

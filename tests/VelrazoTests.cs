@@ -333,6 +333,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Do("send LanguageDropdown ChangeLanguage 1");
         Assert.Equal("Language", Text("RoundCanvas/Settings/LanguageLabel"));
         Assert.Equal(new[] { "Spanish", "English" }, Find<Dropdown>("LanguageDropdown").options.Select(o => o.text));
+        Assert.Equal("English", Text("RoundCanvas/Settings/LanguageDropdown/LanguageCaption"));
         Assert.Equal("en", (string)Prefs(data)["LANG"]);
     }
 

@@ -110,6 +110,13 @@ namespace UnityEngine.UI
             }
         }
 
+        /// <summary>Sets the selection like value, without firing onValueChanged.</summary>
+        public void SetValueWithoutNotify(int input)
+        {
+            m_Value = m_Options.Count == 0 ? 0 : Mathf.Clamp(input, 0, m_Options.Count - 1);
+            RefreshShownValue();
+        }
+
         public void ClearOptions()
         {
             m_Options.Clear();
