@@ -22,12 +22,13 @@ public class BGMManager :MonoBehaviour
 	}
 
 	/// <summary>
-	/// Throws if the volume changes before any track has been set, since m_currentBGM is still
-	/// null.
+	/// Does nothing before any track has been set; ChangeBGM then plays the first track at the
+	/// current volume.
 	/// </summary>
 	private void OnVolumeChange(float newVolume)
 	{
-		m_currentBGM.ChangeVolume(m_audioSource);
+		if (m_currentBGM != null)
+			m_currentBGM.ChangeVolume(m_audioSource);
 	}
 
 	private void OnDisable()

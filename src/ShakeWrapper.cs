@@ -17,6 +17,8 @@ public class ShakeWrapper : MonoBehaviour
             // The object is activated before the fade starts, because the fade would not show on
             // an inactive object.
             cg.gameObject.SetActive(true);
+            // A running fade-out is killed first, so its OnComplete does not hide the object again.
+            cg.DOKill();
             cg.DOFade(1f, 0.25f);
         }
     }

@@ -75,8 +75,8 @@ public class TutorialScreen : MonoBehaviour
 
     IEnumerator ChangeEnumerator()
     {
-        tutorialText.DOComplete();
-        tutorialText.DOKill();
+        tutorialText.txt.DOComplete();
+        tutorialText.txt.DOKill();
         tutorialText.txt.DOFade(0, 0.2f);
         // The wait matches the 0.2s fade-out, so the text is swapped while it is invisible.
         yield return new WaitForSeconds(0.2f);

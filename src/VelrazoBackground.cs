@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Tints a background and its pattern. The default colours are captured in Start, so
-/// ResetToDefaultColor before Start runs would apply uninitialised colours.
+/// Tints a background and its pattern. The default colours are captured in Awake, before a
+/// Decorate from another component's OnEnable can change them.
 /// </summary>
 public class VelrazoBackground : MonoBehaviour
 {
@@ -16,7 +16,7 @@ public class VelrazoBackground : MonoBehaviour
     public Color tutBgColor;
     public Color tutTileColor;
 
-	void Start ()
+	void Awake ()
 	{
 		defaultBgColor = bgImage.color;
 		defaultTileColor = bgPattern.color;
