@@ -300,6 +300,8 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("screens: GameCover", Screens());
         Do("send PlayButton OnPointerClick");
         ToWord();
+        // Paused twice: resuming still goes on with the word.
+        Do("send PauseButton OnPointerClick", "send PauseButton OnPointerClick", "send ResumeButton OnPointerClick");
         Answer(1, 1, 1, 1, 1);
         Results();
         Do("send PlayAgainButton OnPointerClick");
@@ -335,6 +337,7 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Do("send LanguageDropdown ChangeLanguage 1");
         Assert.Equal("Language", Text("RoundCanvas/Settings/LanguageLabel"));
         Assert.Equal(new[] { "Spanish", "English" }, Find<Dropdown>("LanguageDropdown").options.Select(o => o.text));
+        Assert.Equal("English", Text("RoundCanvas/Settings/LanguageDropdown/LanguageCaption"));
         Assert.Equal("en", (string)Prefs(data)["LANG"]);
     }
 
@@ -448,6 +451,10 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("Mono|Oso@1700000000", pages["0|1|1"]);
         Assert.Equal("Mono|Oso", CardWords(2));
         Assert.Equal("Las Mañanitas|Cielito Lindo|La Bamba|Los Pollitos", CardWords(1));
+        // A served card that is no card (its words a list): the update check goes on, the cached card stays.
+        using ContentServer listed = Serve("es-mx/cards.json", t => t.Replace("\"Perro|Gato|Vaca|Pato|León\"", "[\"Perro\"]"));
+        Menu(listed.BaseUrl);
+        Assert.Equal("Perro|Gato|Vaca|Pato|León", CardWords(0));
     }
 
     [Fact]
@@ -483,6 +490,13 @@ public class VelrazoTests : IClassFixture<ServerFixture>
         Assert.Equal("screens: CardMenu", Screens());
         Do("send Card0 OnPointerClick");
         Assert.Equal("Animales: Sonidos", Text("GameCover/CoverTitle"));
+        // A downloaded card that is no card (its words a list): the error shows, and nothing of it is cached.
+        using ContentServer listed = Serve("en/cards.json", t => t.Replace("\"Dog|Cat|Cow|Duck|Lion\"", "[\"Dog\"]"));
+        data = English(listed.BaseUrl);
+        Game.Launch("velrazo", listed.BaseUrl, data);
+        Until(() => Screens().Contains("DownloadError"));
+        Menu(server, data);
+        Assert.Equal("Dog|Cat|Cow|Duck|Lion", CardWords(0));
     }
 
     [Fact]
