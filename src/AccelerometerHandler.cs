@@ -34,7 +34,7 @@ public class AccelerometerHandler : ExpiringSingleton<AccelerometerHandler>
         }//phone flat
         else if (ClampedValue1(finalAcceleration) > -0.35f && ClampedValue1(finalAcceleration) < 0.35f)
         {
-            if (ExpiringSingleton<GameplayManager>.Instance.gameState == GameState.ShowingWord || ExpiringSingleton<GameplayManager>.Instance.gameState == GameState.OnTutorial)
+            if (GameplayManager.Instance.gameState == GameState.ShowingWord || GameplayManager.Instance.gameState == GameState.OnTutorial)
                 readyForAction = true;
         }
     }

@@ -15,7 +15,7 @@ public class DeviceTiltEvent : UnityEvent<bool> { }
 /// </summary>
 public class WaitForDeviceTilt : CustomYieldInstruction
 {
-	public override bool keepWaiting => !ExpiringSingleton<GameplayManager>.Instance.tiltedPhone;
+	public override bool keepWaiting => !GameplayManager.Instance.tiltedPhone;
 }
 
 /// <summary>
@@ -229,8 +229,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
         {
 			gameState = GameState.OnTutorial;
 
-			ExpiringSingleton<AccelerometerHandler>.Instance.OnDeviceDown.AddListener (TutorialTriggerDown);
-			ExpiringSingleton<AccelerometerHandler>.Instance.OnDeviceUp.AddListener (TutorialTriggerUp);
+			AccelerometerHandler.Instance.OnDeviceDown.AddListener (TutorialTriggerDown);
+			AccelerometerHandler.Instance.OnDeviceUp.AddListener (TutorialTriggerUp);
 
 			showTutorial = false;
 		}
@@ -404,8 +404,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 
         string[] var = { string.Empty };
 
-        ExpiringSingleton<ChangeTextOnTick>.Instance.localizationRef.ChangeLocalizedValue("Feed_TimeUp", var);
-        ExpiringSingleton<ChangeTextOnTick>.Instance.numLabel.text = "0";
+        ChangeTextOnTick.Instance.localizationRef.ChangeLocalizedValue("Feed_TimeUp", var);
+        ChangeTextOnTick.Instance.numLabel.text = "0";
     }
 
 	void ShowRandomWord()
@@ -658,11 +658,11 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 
 	public void RemoveEventsFromTut ()
 	{
-        if (ExpiringSingleton<AccelerometerHandler>.Instance.OnDeviceDown != null)
-            ExpiringSingleton<AccelerometerHandler>.Instance.OnDeviceDown.RemoveListener(TutorialTriggerDown);
+        if (AccelerometerHandler.Instance.OnDeviceDown != null)
+            AccelerometerHandler.Instance.OnDeviceDown.RemoveListener(TutorialTriggerDown);
 
-        if (ExpiringSingleton<AccelerometerHandler>.Instance.OnDeviceUp != null)
-            ExpiringSingleton<AccelerometerHandler>.Instance.OnDeviceUp.RemoveListener(TutorialTriggerUp);
+        if (AccelerometerHandler.Instance.OnDeviceUp != null)
+            AccelerometerHandler.Instance.OnDeviceUp.RemoveListener(TutorialTriggerUp);
     }
 
 	#endregion

@@ -24,7 +24,7 @@ public class VelrazoTutorial : MonoBehaviour
 	/// </summary>
 	private string ReturnLocalizedText(string key)
 	{
-        LocalizationManager locManager = ExpiringSingleton<LocalizationManager>.Instance;
+        LocalizationManager locManager = LocalizationManager.Instance;
 
 		string locString = locManager.GetLocalizedValue (DlDataType.TEXT, key);
 
