@@ -28,8 +28,8 @@ public class DisplayFact : MonoBehaviour
         _factImage.texture = source.Data.ImageTexture;
 
         Debug.Log(_factImage.texture.width + " h: " + _factImage.texture.height);
-        // The float casts keep the fraction: a 1024x768 texture gives 1.333, not 1.
-        float aspectRatio = (float) _factImage.texture.width / (float) _factImage.texture.height;
+        // The float cast keeps the fraction: a 1024x768 texture gives 1.333, not 1.
+        float aspectRatio = (float) _factImage.texture.width / _factImage.texture.height;
         fitter.aspectRatio = aspectRatio;
     }    
 }

@@ -92,6 +92,6 @@ public class FactDeliverer
     /// </summary>
     public float PercentageCompleted()
     {
-        return 1f - (float)factsRemaining.Count / (float)allFacts.Count;
+        return 1f - (float)factsRemaining.Count / allFacts.Count;
     }
 }

@@ -173,7 +173,7 @@ public class SeasonSaveInfo
     public float GetFoundPercentage()
     {
         int found = GetFoundCount();
-        return (float)found / (float)facts.Count;
+        return (float)found / facts.Count;
     }
 
     /// <summary>

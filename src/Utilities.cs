@@ -26,7 +26,7 @@ public class Utilities : MonoBehaviour
     /// <returns></returns>
     public static float ConvertTo01 (float value, float maxValue)
     {
-        return 1*(value/maxValue);
+        return value/maxValue;
     }
 
     public static float PercentageToValue(float percentage, float maxValue)

@@ -61,14 +61,14 @@ namespace ZalnoLix
         }
 
         /// <summary>
-        /// NeverSleep and SystemSetting match Unity's SleepTimeout constants, so the casts give
+        /// NeverSleep and SystemSetting take Unity's SleepTimeout constants, so the casts give
         /// valid sleepTimeout values; None means leave it untouched.
         /// </summary>
         public enum SleepConfig
         {
             None = 0,
-            NeverSleep = -1,
-            SystemSetting = -2,
+            NeverSleep = SleepTimeout.NeverSleep,
+            SystemSetting = SleepTimeout.SystemSetting,
         }
     }
 }
