@@ -348,8 +348,7 @@ public class CardManager : ExpiringSingleton<CardManager>
     {
         try
         {
-            var card = cardDictionary[key];
-            return card;
+            return cardDictionary[key];
         }
         catch (KeyNotFoundException)
         {

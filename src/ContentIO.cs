@@ -10,8 +10,7 @@ public static class ContentIO
         var fullPath = path + "/" + fileName;
         if (File.Exists(fullPath))
         {
-            var fileContent = File.ReadAllText(fullPath);
-            return fileContent;
+            return File.ReadAllText(fullPath);
         }
         return null;
     }

@@ -52,11 +52,9 @@ public class GameCardCache : CacheEntryAbstractClass
             {
                 var tmpList = new List<GamePageData>();
 
-                var jsonFile = string.Empty;
-
                 tmpList.Add(newGamePageData);
 
-                jsonFile = JsonHelper.ToJson(tmpList.ToArray(), false);
+                var jsonFile = JsonHelper.ToJson(tmpList.ToArray(), false);
             
                 File.WriteAllText(CacheDatabase.CacheDirectory + "/gamePages.json", jsonFile);
             }

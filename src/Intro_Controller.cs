@@ -178,8 +178,7 @@ public class Intro_Controller : MonoBehaviour {
 
         yield return new WaitForEndOfFrame();
 
-        bool doesGenericContentExist = false;
-        doesGenericContentExist = ContentIO.ContentExists(Application.persistentDataPath, inGameGenericData.GetFilename(_languageData.Language));
+        bool doesGenericContentExist = ContentIO.ContentExists(Application.persistentDataPath, inGameGenericData.GetFilename(_languageData.Language));
 
         Debug.Log(inGameGenericData.GetFilename(_languageData.Language));
         Debug.Log(doesGenericContentExist);

@@ -17,10 +17,9 @@ public class RedirectToApp : MonoBehaviour
         AndroidOpenURL(androidStoreURL, androidBundleID);
     }
 
-    void AndroidOpenURL(string storeURL, string appIntent)
+    void AndroidOpenURL(string storeURL, string packageName)
     {
         bool exception = false;
-        string packageName = appIntent;
         // Fetch the native PackageManager class
         AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");

@@ -64,7 +64,7 @@ public class SeasonSaveInfo
         {
             Debug.Log("Save does exist, load it");
             string loaded = ContentIO.LoadContent(Application.persistentDataPath, fileName);
-            SeasonSaveInfo loadedSave = JsonUtility.FromJson<SeasonSaveInfo>(ContentIO.LoadContent(Application.persistentDataPath, fileName));
+            SeasonSaveInfo loadedSave = JsonUtility.FromJson<SeasonSaveInfo>(loaded);
             ReplaceData(loadedSave);
         }
         else

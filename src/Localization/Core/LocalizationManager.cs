@@ -301,8 +301,6 @@ namespace Localization.Core{
 
                         if(fromServer){
 
-                            Texture2D tmpText = new Texture2D(0,0);
-
                             // For images, Value holds the image URL; the texture is downloaded and
                             // saved to the cache.
                             UnityWebRequest www = UnityWebRequestTexture.GetTexture(languageData[i].Value);
@@ -314,12 +312,12 @@ namespace Localization.Core{
                             if(www.isNetworkError || www.isHttpError)
                                 Debug.Log("LocMan_image download had an error, src: " + languageData[i].Value + "\t" + www.error);
                             else{
-                                tmpText = DownloadHandlerTexture.GetContent(www);
+                                Texture2D tmpTexture = DownloadHandlerTexture.GetContent(www);
                                 yield return new WaitUntil(() => www.downloadHandler.isDone);
 
                                 tmpCachImg.Save(
                                     languageData[i].Key, 
-                                    tmpText, 
+                                    tmpTexture, 
                                     languageData[i].TimeStamp.ToString(),
                                     null
                                 );
@@ -375,9 +373,7 @@ namespace Localization.Core{
         /// </summary>
         private void PrepareFirstLanguage(){
             Debug.Log("LocMan_preparing first language...");
-            string srcPath=string.Empty;
-
-            srcPath = Application.temporaryCachePath + "/assets/Cache_es-mx";
+            string srcPath = Application.temporaryCachePath + "/assets/Cache_es-mx";
 
             Debug.Log("LocMan_temp cache folder android on " + Application.temporaryCachePath);
             Debug.Log("LocMan_src path Chosen:" + srcPath);

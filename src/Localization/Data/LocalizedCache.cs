@@ -45,9 +45,8 @@ namespace Localization.Data
             {
                 // With no cache file yet, the first entry creates it.
                 List<DataEntry> processList = new List<DataEntry>();
-                string targetJson = string.Empty;
                 processList.Add(newEntry);
-                targetJson = JsonHelper.ToJson(processList.ToArray(), false);
+                string targetJson = JsonHelper.ToJson(processList.ToArray(), false);
                 File.WriteAllText(CacheDatabase.CacheDirectory + "/" + CacheDatabase.cacheFileName + ".json",targetJson);
             }
         }

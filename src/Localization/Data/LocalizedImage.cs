@@ -46,8 +46,7 @@ namespace Localization.Data
 
         public override IEnumerator SaveLocally<T>(string _key, T _val, string lastModification, UnityAction onFinished = null)
         {
-            Texture2D imgToSave = new Texture2D(0,0);
-            imgToSave = (Texture2D)System.Convert.ChangeType(_val, typeof(Texture2D));
+            Texture2D imgToSave = (Texture2D)System.Convert.ChangeType(_val, typeof(Texture2D));
             // Images are stored per language under persistentDataPath/Cache_<current
             // localization>/Images.
             if(!Directory.Exists(Application.persistentDataPath + "/Cache_" + LocalizationManager.Instance.currentLocalization + "/Images"))
