@@ -36,10 +36,10 @@ public class FactDeliverer
         for (int i = 0; i < allFacts.Count; i++)
         {
             bool exists = saveData.Exists(allFacts[i].ID);
-            bool wasFounf = saveData.WasFound(allFacts[i].ID);
+            bool wasFound = saveData.WasFound(allFacts[i].ID);
             // Facts that are missing from the save are never queued, although they can still come
             // back as random repeats.
-            if (exists && !wasFounf)
+            if (exists && !wasFound)
             {
                 PushFact(allFacts[i]);
             }

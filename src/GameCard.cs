@@ -40,10 +40,10 @@ public class GameCard : MonoBehaviour
     public void UpdateCardContent()
     {
         //get the card name for the dictionary
-        var cardCategory = ((int)gameCardData.cardDifficulty).ToString() + "|"+ ((int)gameCardData.cardCategory).ToString() + "|"+((int)gameCardData.cardModality).ToString();
+        var cardKey = ((int)gameCardData.cardDifficulty).ToString() + "|"+ ((int)gameCardData.cardCategory).ToString() + "|"+((int)gameCardData.cardModality).ToString();
 
         
-        var cardContent = CardManager.Instance.GetCardContent(cardCategory);
+        var cardContent = CardManager.Instance.GetCardContent(cardKey);
 
         //if card content is nullOrEmpty, probably wrong language, we won't care
         if (!string.IsNullOrEmpty(cardContent))

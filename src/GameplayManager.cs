@@ -202,11 +202,11 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 		reactiveShadow.color = selectedGameCard.kCard.m_categoryData.ShadowColor;
 		clockShadow.color = selectedGameCard.kCard.m_categoryData.ShadowColor;
 
-        string[] var = {string.Empty};
+        string[] args = {string.Empty};
 
-		globalCatTitle.ChangeLocalizedValue (selectedGameCard.titleKey, var);
-		globalDescription.ChangeLocalizedValue (selectedGameCard.descriptionKey, var);
-		globalHint.ChangeLocalizedValue (selectedGameCard.hintKey, var);
+		globalCatTitle.ChangeLocalizedValue (selectedGameCard.titleKey, args);
+		globalDescription.ChangeLocalizedValue (selectedGameCard.descriptionKey, args);
+		globalHint.ChangeLocalizedValue (selectedGameCard.hintKey, args);
 
         for (int x = 0; x < cards.Length; x++)
         {
@@ -402,9 +402,9 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 		gameState = GameState.GameEnded;
         Debug.Log("Game Ended Lul");
 
-        string[] var = { string.Empty };
+        string[] args = { string.Empty };
 
-        ChangeTextOnTick.Instance.localizationRef.ChangeLocalizedValue("Feed_TimeUp", var);
+        ChangeTextOnTick.Instance.localizationRef.ChangeLocalizedValue("Feed_TimeUp", args);
         ChangeTextOnTick.Instance.numLabel.text = "0";
     }
 
@@ -476,8 +476,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 		if (gameState != GameState.ShowingWord)
 			return;
 
-		string [] var = { string.Empty };
-		rightWrongLocRef.ChangeLocalizedValue (badWordKey, var);
+		string [] args = { string.Empty };
+		rightWrongLocRef.ChangeLocalizedValue (badWordKey, args);
 
 		wordResponseColor.color = failColor;
 		thumbsUp.SetActive (false);
@@ -491,8 +491,8 @@ public class GameplayManager : ExpiringSingleton<GameplayManager>
 		if (gameState != GameState.ShowingWord)
 			return;
 
-		string[] var = { string.Empty };
-		rightWrongLocRef.ChangeLocalizedValue (goodWordKey, var);
+		string[] args = { string.Empty };
+		rightWrongLocRef.ChangeLocalizedValue (goodWordKey, args);
 		wordResponseColor.color = successColor;
 		thumbsUp.SetActive (true);
 		thumbsDown.SetActive (false);

@@ -24,9 +24,9 @@ public class NativeBridge : MonoBehaviour
         {
             Debug.Log("Call Extra");
             AndroidJavaObject extras = intent.Call<AndroidJavaObject>("getExtras");
-            string name = extras.Call<string>("getString", "arguments");
+            string language = extras.Call<string>("getString", "arguments");
 
-            _language.SetLanguage(name);
+            _language.SetLanguage(language);
         }
     }
 

@@ -21,8 +21,8 @@ public class RedirectToApp : MonoBehaviour
     {
         bool exception = false;
         // Fetch the native PackageManager class
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
 
         // Check if the app is installed
@@ -51,7 +51,7 @@ public class RedirectToApp : MonoBehaviour
 
         // Releases the Java references these proxies hold; the intent exists only when the lookup
         // returned one.
-        up.Dispose();
+        unityPlayer.Dispose();
         currentActivity.Dispose();
         packageManager.Dispose();
         if (launchIntent != null)

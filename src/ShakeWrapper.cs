@@ -29,11 +29,11 @@ public class ShakeWrapper : MonoBehaviour
         {
             // The object is deactivated only in OnComplete, so the fade-out stays visible before
             // the object disappears.
-            cg.DOFade(0f, 0.25f).OnComplete(()=>OnDissapeared(cg));
+            cg.DOFade(0f, 0.25f).OnComplete(()=>OnDisappeared(cg));
         }
     }
 
-    private void OnDissapeared(CanvasGroup cg)
+    private void OnDisappeared(CanvasGroup cg)
     {
         cg.gameObject.SetActive(false);
     }
